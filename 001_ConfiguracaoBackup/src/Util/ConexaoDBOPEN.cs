@@ -29,6 +29,8 @@ namespace ConfiguracaoBackup.Util
                 case TipoDB.PDV8: DIR = dir + "\\DBPdv8.ini"; break;
                 case TipoDB.PDV9: DIR = dir + "\\DBPdv9.ini"; break;
                 case TipoDB.PDV10: DIR = dir + "\\DBPdv10.ini"; break;
+                case TipoDB.mySQL: DIR = dir + "\\DBMySQL.ini"; break;
+                case TipoDB.Firebird: DIR = dir + "\\DBFirebird.ini"; break;
             }
 
             // A missing settings file opens the server dialog first, which receives the file path
