@@ -12,6 +12,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Security.Cryptography;
 using Vitoria.br.gov.es.vitoria.wsnfse;
+using Itatiba;
 
 namespace Vitoria
 {
@@ -457,7 +458,7 @@ namespace Vitoria
                             string Mensagem = "";
 
                             // The reader remembers the last element name and interprets text nodes
-                            // under it. Text under Sucesso is taken as the protocol, and text
+                            // under it. Text under Protocolo is taken as the protocol, and text
                             // under Mensagem becomes the result message.
                             while (textReader.Read())
                             {
@@ -467,7 +468,7 @@ namespace Vitoria
                                         element = textReader.Name;
                                         break;
                                     case XmlNodeType.Text:
-                                        if (element == "Sucesso")
+                                        if (element == "Protocolo")
                                         {
                                             protoc = textReader.Value;
                                             // The protocol is stored as IdNfse and the invoice is
@@ -687,8 +688,10 @@ namespace Vitoria
 
             try
             {
-                // In this method the folder name comes from the internal invoice code passed in.
+                // In this method the folder name comes from the internal invoice code passed in;
+                // it is created when absent.
                 NfseFolderPath = Path.Combine(Environment.CurrentDirectory, "NFSe\\" + nNFSE);
+                Directory.CreateDirectory(NfseFolderPath);
             }
             catch { }
 
@@ -747,9 +750,8 @@ namespace Vitoria
                 //gravar o retorno cancelamento
                 try
                 {
-                    // The cancellation reply is appended to this file, which is then read back
-                    // below.
-                    using (StreamWriter outfile = new StreamWriter(nomeXmlRetCanc, true))
+                    // The cancellation reply replaces this file, which is then read back below.
+                    using (StreamWriter outfile = new StreamWriter(nomeXmlRetCanc, false))
                     {
                         outfile.WriteLine(_resultado);
                         outfile.Close();
