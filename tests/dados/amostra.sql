@@ -95,3 +95,6 @@ INSERT INTO faturamento_nfo_representante (ID, Numero, ID_Venda_Representante) V
 INSERT INTO faturamento_nfo_comprador (ID, Numero, ID_cad_cliente) VALUES
  (1, 1, 1),
  (2, 2, 2);
+
+-- 002 Vitoria: the NFS-e number of note 1, which its cancellation sends.
+UPDATE Faturamento_Servico_Nota SET NumeroNfse = '2026000101' WHERE Codigo = 1;
