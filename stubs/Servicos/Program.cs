@@ -48,6 +48,7 @@ namespace Servicos
         static readonly Dictionary<string, Func<Pedido, Resposta>> Servicos = new Dictionary<string, Func<Pedido, Resposta>>
         {
             { "/vitoria/", Vitoria.Tratar },
+            { "/solronor/", SolroNor.Tratar },
         };
 
         public static void Main(string[] args)

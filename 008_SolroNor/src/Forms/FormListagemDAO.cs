@@ -159,7 +159,7 @@ namespace SolroNor.Forms
             {
                 string nota = Conexao.Exec_MAX_String(String.Format("SELECT chaveAcesso FROM faturamento_nfo WHERE Numero = {0}", idNota));
 
-                var response = client.GetAsync($"https://solronor.rfb.gov.br/API/solronor/{nota}").GetAwaiter().GetResult();
+                var response = client.GetAsync($"{Properties.Settings.Default.SolroNor_Servico}/API/solronor/{nota}").GetAwaiter().GetResult();
                 string result = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
 
                 var nfo = JsonConvert.DeserializeObject<CreatedNfo>(result);
@@ -300,7 +300,7 @@ namespace SolroNor.Forms
                         var content = new StringContent(jsonFormatado);
                         content.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
 
-                        var response = client.PostAsync("https://solronor.rfb.gov.br/API/solronor", content).GetAwaiter().GetResult(); //ENVIA O JSON CONTENDO O XML
+                        var response = client.PostAsync(Properties.Settings.Default.SolroNor_Servico + "/API/solronor", content).GetAwaiter().GetResult(); //ENVIA O JSON CONTENDO O XML
                         string result = response.Content.ReadAsStringAsync().Result;
 
                         if (response.IsSuccessStatusCode)
@@ -404,14 +404,14 @@ namespace SolroNor.Forms
                 if (perguntarExpr == DialogResult.Yes)
                     foreach (DataGridViewRow linha in DataGridView.Rows)
                     {
-                        Process.Start(string.Format("https://solronor.rfb.gov.br/consultapublica?chave={0}", linha.Cells["ChaveAcesso"].Value));
+                        Process.Start(string.Format("{0}/consultapublica?chave={1}", Properties.Settings.Default.SolroNor_Servico, linha.Cells["ChaveAcesso"].Value));
                     }
             }
             else
             {
                 if(DataGridView.SelectedRows.Count == 1 && DataGridView.SelectedRows[0].Index != -1)
                 {
-                    Process.Start(string.Format("https://solronor.rfb.gov.br/consultapublica?chave={0}", DataGridView.SelectedRows[0].Cells["ChaveAcesso"].Value));
+                    Process.Start(string.Format("{0}/consultapublica?chave={1}", Properties.Settings.Default.SolroNor_Servico, DataGridView.SelectedRows[0].Cells["ChaveAcesso"].Value));
                 }
                 else MessageBox.Show("Selecione uma nota!", "Aviso", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
