@@ -16,7 +16,7 @@ namespace SolroNor.Properties {
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.SpecialSettingAttribute(global::System.Configuration.SpecialSetting.WebServiceUrl)]
-        [global::System.Configuration.DefaultSettingValueAttribute("https://solronor.rfb.gov.br")]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:18090/solronor")]
         public string SolroNor_Servico {
             get {
                 return ((string)(this["SolroNor_Servico"]));
