@@ -46,7 +46,7 @@ namespace SolroNor.Forms
             Text = NotaNova ? "Nova Nota" : "Nota " + numero;
             ClientSize = new System.Drawing.Size(430, 330);
             FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
+            StartPosition = FormStartPosition.CenterScreen;
             MaximizeBox = false;
             MinimizeBox = false;
 
