@@ -561,6 +561,7 @@ namespace Itatiba
         public Int32 CodigoMunicipioIbge { get; set; }
         public string CodigoPaisBacen { get; set; }
         public int RegimeTributacao { get; set; }
+        public string CNAE { get; set; }
     }
 
     class Dados

@@ -1,5 +1,6 @@
 using AcessoDados;
 using Elvanex.br.com.sigiss.elvanex;
+using Itatiba;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -1040,9 +1041,13 @@ namespace Elvanex
             NnFSe = ConexaoDB.Exec_MAX_String(StrSelecao);
 
             // This uses nNFSE, the record code, for the folder name, unlike EmitirNfse, so the two
-            // methods can write to different folders. The folder is not created here.
+            // methods can write to different folders. The folder is created here when missing.
             try { NfseFolderPath = Path.Combine(Environment.CurrentDirectory, "NFSe\\" + nNFSE); }
             catch { }
+            if (!Directory.Exists(NfseFolderPath))
+            {
+                Directory.CreateDirectory(NfseFolderPath);
+            }
 
             #region[CANCELA SE LOTE FOI PROCESSADO - CANCELARNFSEENVIO]
 
@@ -1109,44 +1114,48 @@ namespace Elvanex
                 {
                 }
 
-                // Reads back the file written just above. Because of append mode, earlier lines
-                // stay in front of the new one and can make the XML unreadable, and parse errors
-                // from here are not caught.
-                XmlTextReader reader = new XmlTextReader(_nomearq2);
-                string _nomeEle = reader.Name;
-                while (reader.Read())
+                // Reads back the file written just above, only when it holds a cancellation reply:
+                // with the send disabled it holds only the empty _erro line, which is no XML. Because
+                // of append mode, earlier lines stay in front of the new one, and parse errors from
+                // here are not caught.
+                if (_erro.IndexOf("CancelarNfseResposta") > 0)
                 {
-                    switch (reader.NodeType)
+                    XmlTextReader reader = new XmlTextReader(_nomearq2);
+                    string _nomeEle = reader.Name;
+                    while (reader.Read())
                     {
-                        case XmlNodeType.Element:
-                            _nomeEle = reader.Name;
-                            break;
-                        default:
-                            if (reader.NodeType == XmlNodeType.Text)
-                            {
-                                if (_nomeEle == "ns5:Sucesso")
+                        switch (reader.NodeType)
+                        {
+                            case XmlNodeType.Element:
+                                _nomeEle = reader.Name;
+                                break;
+                            default:
+                                if (reader.NodeType == XmlNodeType.Text)
                                 {
-                                    string _ide = reader.Value;
-                                    // Ordinal comparison, so only the exact lower-case string
-                                    // "true" counts as success.
-                                    if (string.Compare(_ide, "true") == 0)
+                                    if (_nomeEle == "ns5:Sucesso")
                                     {
-                                        StrSelecao = "UPDATE Faturamento_Servico_Nota SET Faturamento_Servico_Nota.Cancelado = True, Faturamento_Servico_Nota.Situacao= 02 " +
-                                            $" WHERE (((Faturamento_Servico_Nota.Codigo)={codigoNota}))";
+                                        string _ide = reader.Value;
+                                        // Ordinal comparison, so only the exact lower-case string
+                                        // "true" counts as success.
+                                        if (string.Compare(_ide, "true") == 0)
+                                        {
+                                            StrSelecao = "UPDATE Faturamento_Servico_Nota SET Faturamento_Servico_Nota.Cancelado = True, Faturamento_Servico_Nota.Situacao= 02 " +
+                                                $" WHERE (((Faturamento_Servico_Nota.Codigo)={codigoNota}))";
 
-                                        ConexaoDB.Exec_SQL(StrSelecao);
+                                            ConexaoDB.Exec_SQL(StrSelecao);
 
-                                        this.MsgResult = $"NFS-e Nº {nNFSE} CANCELADA COM SUCESSO!";
+                                            this.MsgResult = $"NFS-e Nº {nNFSE} CANCELADA COM SUCESSO!";
+                                        }
+                                    }
+
+                                    if (_nomeEle == "ns3:Mensagem")
+                                    {
+                                        string _msgcompl = reader.Value;
+                                        this.MsgResult = _msgcompl;
                                     }
                                 }
-
-                                if (_nomeEle == "ns3:Mensagem")
-                                {
-                                    string _msgcompl = reader.Value;
-                                    this.MsgResult = _msgcompl;
-                                }
-                            }
-                            break;
+                                break;
+                        }
                     }
                 }
             }
