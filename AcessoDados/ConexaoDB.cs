@@ -29,9 +29,15 @@ namespace AcessoDados
             strConexao = new ConexaoDBOPEN(Tipo, AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/')).strConexao;
         }
 
+        /// <summary>
+        /// Kept from the first use: under Mono, a SOAP call (System.Web.Services) swaps the
+        /// configuration system for System.Web's, whose AppSettings no longer hold App.config's.
+        /// </summary>
+        static DbProviderFactory fabrica;
+
         static DbProviderFactory Fabrica
         {
-            get { return DbProviderFactories.GetFactory(ConfigurationManager.AppSettings["ProvedorDB"] ?? "System.Data.OleDb"); }
+            get { return fabrica ?? (fabrica = DbProviderFactories.GetFactory(ConfigurationManager.AppSettings["ProvedorDB"] ?? "System.Data.OleDb")); }
         }
 
         DbConnection Abrir()

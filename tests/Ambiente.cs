@@ -59,12 +59,15 @@ namespace SIEM.Tests
             return new X509Certificate2(pfx, "teste", X509KeyStorageFlags.Exportable);
         }
 
+        /// <summary>The stand-in's output: one line "METHOD /path → status" per request.</summary>
+        public static readonly string Log = Path.Combine(Raiz, "run/servicos-testes.log");
+
         /// <summary>Starts the web-service stand-in unless it already listens.</summary>
         public static void Servicos()
         {
             if (Ouvindo())
                 return;
-            Process.Start("bash", "-c \"exec mono '" + Path.Combine(Raiz, "stubs/Servicos/bin/Servicos.exe") + "' " + Porta + " > /dev/null 2>&1\"");
+            Process.Start("bash", "-c \"exec mono '" + Path.Combine(Raiz, "stubs/Servicos/bin/Servicos.exe") + "' " + Porta + " >> '" + Log + "' 2>&1\"");
             for (int i = 0; i < 50 && !Ouvindo(); i++)
                 System.Threading.Thread.Sleep(100);
         }
