@@ -67,6 +67,7 @@ namespace SIEM.Tests
         {
             if (Ouvindo())
                 return;
+            Directory.CreateDirectory(Path.GetDirectoryName(Log));
             Process.Start("bash", "-c \"exec mono '" + Path.Combine(Raiz, "stubs/Servicos/bin/Servicos.exe") + "' " + Porta + " >> '" + Log + "' 2>&1\"");
             for (int i = 0; i < 50 && !Ouvindo(); i++)
                 System.Threading.Thread.Sleep(100);
