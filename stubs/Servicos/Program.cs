@@ -49,6 +49,7 @@ namespace Servicos
         {
             { "/vitoria/", Vitoria.Tratar },
             { "/solronor/", SolroNor.Tratar },
+            { "/elvanex/", Elvanex.Tratar },
         };
 
         public static void Main(string[] args)
