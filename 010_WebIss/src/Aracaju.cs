@@ -61,6 +61,8 @@ namespace WebIss
 				string resposta = "Erro";
 				try
 				{
+					// Reads the signed RPS file it is given (left in NFSe\<rps> by the module that builds it).
+					xmlDoc.Load(caminho);
 					string xml = GetXML(xmlDoc);
 					string cabecalho = "<Cabecalho Versao =\"1\" xmlns=\"\">";
 					resposta = nfseWSService.GerarNfse(cabecalho, xml);

@@ -49,6 +49,7 @@ namespace Servicos
         {
             { "/vitoria/", Vitoria.Tratar },
             { "/solronor/", SolroNor.Tratar },
+            { "/webiss/", WebIss.Tratar },
         };
 
         public static void Main(string[] args)
