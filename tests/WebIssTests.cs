@@ -34,7 +34,7 @@ namespace SIEM.Tests
         }
 
         [Fact]
-        public void RpsAlteradoDepoisDeAssinadoVoltaComAMensagemENadaGrava()
+        public void RpsAlteradoDepoisDeAssinadoVoltaComAMensagemENadaGravaEReenviadoEAutorizado()
         {
             string pasta = Ambiente.NovoBanco();
             Ambiente.Servicos();
@@ -47,6 +47,11 @@ namespace SIEM.Tests
             DataRow nota = Nota();
             Assert.Equal("", nota["IdNfse"].ToString());
             Assert.False(Convert.ToBoolean(nota["Bloqueado"]));
+
+            // Sent again, signed as it should be, beside the refusal's reply: it is authorized.
+            msg = new WebIss.Aracaju().envianota(Salvar(pasta, Rps(Ambiente.Certificado())), "1", Ambiente.Certificado());
+            Assert.Equal("RPS AUTORIZADO COM SUCESSO!", msg);
+            Assert.NotEqual("", Nota()["IdNfse"].ToString());
         }
 
         /// <summary>The RPS of sample note 1, signed as the module that builds it does.</summary>

@@ -87,9 +87,9 @@ namespace WebIss
 				// so this test fails; a match at index 0 also fails the test.
 				if (resposta.IndexOf("GerarNfseResposta") > 0)
 				{
-					// Parses the file just appended to rather than the reply string, so replies
-					// from earlier runs for the same RPS are read again.
-					XmlTextReader xmlTextReader = new XmlTextReader(file);
+					// Parses the reply just received, not the file it was appended to, which also
+					// holds the replies of earlier runs for the same RPS.
+					XmlTextReader xmlTextReader = new XmlTextReader(new StringReader(resposta));
 					xmlTextReader.XmlResolver = null;
 					string elemento = xmlTextReader.Name;
 					string mensagem = string.Empty;
