@@ -50,6 +50,7 @@ namespace Servicos
             { "/vitoria/", Vitoria.Tratar },
             { "/solronor/", SolroNor.Tratar },
             { "/elvanex/", Elvanex.Tratar },
+            { "/webiss/", WebIss.Tratar },
         };
 
         public static void Main(string[] args)
