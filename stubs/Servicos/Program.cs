@@ -48,6 +48,8 @@ namespace Servicos
         static readonly Dictionary<string, Func<Pedido, Resposta>> Servicos = new Dictionary<string, Func<Pedido, Resposta>>
         {
             { "/itatiba/", Itatiba.Tratar },
+            { "/vitoria/", Vitoria.Tratar },
+            { "/solronor/", SolroNor.Tratar },
         };
 
         public static void Main(string[] args)
