@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using AcessoDados;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
-using PlugNotas.ServicoPlugNotas;
 using Newtonsoft.Json;
 using System.Net.Http.Headers;
 using Newtonsoft.Json.Linq;
@@ -245,13 +244,8 @@ namespace PlugNotas
                     inss = new RetencaoImposto(pINSS, Convert.ToDouble(drItens["vlINSS"]))
                 };
 
-                // cnae is declared outside the loop. A CNAE set by one item therefore carries over
-                // to every later item that has an empty Cnae, instead of going back to the
-                // company's CNAE.
-                if (drItens["Cnae"].ToString() != "")
-                {
-                    cnae = drItens["Cnae"].ToString();
-                }
+                // An item's own CNAE wins; an item with an empty Cnae takes the company's CNAE.
+                cnae = drItens["Cnae"].ToString() != "" ? drItens["Cnae"].ToString() : drEmpresa["CNAE"].ToString();
 
                 string codigoIncidencia = null;
 
