@@ -47,6 +47,7 @@ namespace Servicos
         /// <summary>Path prefix → handler; the longest matching prefix wins.</summary>
         static readonly Dictionary<string, Func<Pedido, Resposta>> Servicos = new Dictionary<string, Func<Pedido, Resposta>>
         {
+            { "/plugnotas", PlugNotas.Tratar },
         };
 
         public static void Main(string[] args)
