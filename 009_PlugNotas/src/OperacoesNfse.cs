@@ -39,7 +39,7 @@ namespace PlugNotas
             return valor == null ? "NULL" : "'" + EscapaSql(Convert.ToString(valor, CultureInfo.InvariantCulture)) + "'";
         }
 
-        public static void EnviaNfse(List<Nfse> nota, string numNfse)
+        public static async void EnviaNfse(List<Nfse> nota, string numNfse)
         {
             try
             {
@@ -69,7 +69,7 @@ namespace PlugNotas
             {
 
                 //formatar a resposta recebida.
-                string stringResposta = resultadosEnvio.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+                string stringResposta = await resultadosEnvio.Content.ReadAsStringAsync();
                 Console.WriteLine("JSON retornado do envio: " + stringResposta + " \n -----------------------------------");
 
 
@@ -104,7 +104,7 @@ namespace PlugNotas
             }
 
         }
-        public static void ConsultaNfse(string documentId, string numNfse)
+        public static async void ConsultaNfse(string documentId, string numNfse)
         {
             try
             {
@@ -144,7 +144,7 @@ namespace PlugNotas
             if (resultadosEnvio.Content != null)
             {
                 //formatar a resposta recebida.
-                string stringResposta = resultadosEnvio.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+                string stringResposta = await resultadosEnvio.Content.ReadAsStringAsync();
                 Console.WriteLine(stringResposta);
 
                 //salvando arquivo
@@ -278,7 +278,7 @@ namespace PlugNotas
                 }
             }
         }
-        public static void CancelaNfse(string documentId, string numNfse, bool informaCodigo)
+        public static async void CancelaNfse(string documentId, string numNfse, bool informaCodigo)
         {
             try
             {
@@ -326,7 +326,7 @@ namespace PlugNotas
             if (resultadosEnvio.Content != null)
             {
                 //formatar a resposta recebida.
-                string stringResposta = resultadosEnvio.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+                string stringResposta = await resultadosEnvio.Content.ReadAsStringAsync();
                 Console.WriteLine(stringResposta);
 
                 if (resultadosEnvio.StatusCode == System.Net.HttpStatusCode.OK)
@@ -352,7 +352,7 @@ namespace PlugNotas
                 }
             }
         }
-        public static void AbrePdf(string documentId, string numNfse, bool abrirArquivo)
+        public static async void AbrePdf(string documentId, string numNfse, bool abrirArquivo)
         {
             try
             {
@@ -373,9 +373,9 @@ namespace PlugNotas
 
             if (resultadosEnvio.Content != null)
             {
-                string stringResposta = resultadosEnvio.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+                string stringResposta = await resultadosEnvio.Content.ReadAsStringAsync();
 
-                byte[] bytes = resultadosEnvio.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+                byte[] bytes = await resultadosEnvio.Content.ReadAsByteArrayAsync();
 
                 if (resultadosEnvio.StatusCode == System.Net.HttpStatusCode.OK)
                 {
@@ -407,7 +407,7 @@ namespace PlugNotas
                 }
             }
         }
-        public static void BaixaXml(string documentId, string numNfse, string path)
+        public static async void BaixaXml(string documentId, string numNfse, string path)
         {
             try
             {
@@ -428,9 +428,9 @@ namespace PlugNotas
 
             if (resultadosEnvio.Content != null)
             {
-                string stringResposta = resultadosEnvio.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+                string stringResposta = await resultadosEnvio.Content.ReadAsStringAsync();
 
-                byte[] bytes = resultadosEnvio.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+                byte[] bytes = await resultadosEnvio.Content.ReadAsByteArrayAsync();
 
                 if (resultadosEnvio.StatusCode == System.Net.HttpStatusCode.OK)
                 {
