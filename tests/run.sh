@@ -16,7 +16,7 @@ export MONO_IOMAP=all
 set +e
 xvfb-run -a mono "$pacotes/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/SIEM.Tests.dll \
   -parallel none -xml run/testes.xml "$@"
-pkill -f stubs/Servicos/bin/Servicos.exe
+pkill -f "$PWD/stubs/Servicos/bin/Servicos.exe"
 python3 - <<'PY'
 import xml.etree.ElementTree as ET
 a = ET.parse("run/testes.xml").getroot().find("assembly")
