@@ -52,6 +52,7 @@ namespace Servicos
             { "/solronor/", SolroNor.Tratar },
             { "/elvanex/", Elvanex.Tratar },
             { "/webiss/", WebIss.Tratar },
+            { "/plugnotas/", PlugNotas.Tratar },
         };
 
         public static void Main(string[] args)
