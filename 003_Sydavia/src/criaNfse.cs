@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using AcessoDados;
+using Itatiba;
 using System.Data.SqlClient;
 using System.Data;
 using System.Windows.Forms;

@@ -551,6 +551,7 @@ namespace Itatiba
         public string Cep { get; set; }
         public string Telefone { get; set; }
         public string Email { get; set; }
+        public string MunPrestacao { get; set; }
     }
 
     class PrestadorSiem
@@ -589,6 +590,7 @@ namespace Itatiba
         public string Discriminacao { get; set; }
         public string ItemListaServico { get; set; }
         public sbyte ExigibilidadeISS { get; set; }
+        public DateTime DataServico { get; set; }
     }
 }
 

@@ -6,6 +6,7 @@ using System.Web.Services;
 using System.Web.Services.Description;
 using System.Web.Services.Protocols;
 using System.Xml.Serialization;
+using Sydavia.br.gov.sp.obravio.nfse;
 
 namespace Sydavia.br.gov.sp.colombia.nfse
 {

@@ -1,3 +1,4 @@
+using Sydavia.br.gov.sp.obravio.nfse;
 namespace Sydavia.br.gov.sp.dranoza.nfse {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]

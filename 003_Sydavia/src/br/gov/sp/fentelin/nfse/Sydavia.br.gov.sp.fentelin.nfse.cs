@@ -1,5 +1,6 @@
 namespace Sydavia.br.gov.sp.fentelin.nfse {
     using System;
+    using Sydavia.br.gov.sp.obravio.nfse;
 
 
     /// <remarks/>

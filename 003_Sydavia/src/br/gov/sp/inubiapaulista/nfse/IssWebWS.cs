@@ -1,3 +1,4 @@
+using Sydavia.br.gov.sp.obravio.nfse;
 namespace Sydavia.br.gov.sp.inubiapaulista.nfse {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.4084.0")]
     [System.Diagnostics.DebuggerStepThrough]

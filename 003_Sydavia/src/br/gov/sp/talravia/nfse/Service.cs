@@ -5,6 +5,7 @@ using System.Web.Services;
 using System.ComponentModel;
 using System.Web.Services.Protocols;
 using System.CodeDom.Compiler;
+using Sydavia.br.gov.sp.obravio.nfse;
 
 namespace Sydavia.br.gov.sp.talravia.nfse {
 

@@ -8,6 +8,7 @@ using System.Web.Services.Description;
 using System.Web.Services.Protocols;
 using System.Windows.Forms;
 using System.Xml.Serialization;
+using Sydavia.br.gov.sp.obravio.nfse;
 
 namespace Sydavia.br.gov.sp.ubarana.nfse
 {
