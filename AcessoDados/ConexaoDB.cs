@@ -29,9 +29,13 @@ namespace AcessoDados
             strConexao = new ConexaoDBOPEN(Tipo, AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/')).strConexao;
         }
 
+        // Read once: under Mono the first SOAP call (System.Web.Services) swaps the configuration
+        // system for System.Web's, after which appSettings no longer shows App.config.
+        static DbProviderFactory fabrica;
+
         static DbProviderFactory Fabrica
         {
-            get { return DbProviderFactories.GetFactory(ConfigurationManager.AppSettings["ProvedorDB"] ?? "System.Data.OleDb"); }
+            get { return fabrica ?? (fabrica = DbProviderFactories.GetFactory(ConfigurationManager.AppSettings["ProvedorDB"] ?? "System.Data.OleDb")); }
         }
 
         DbConnection Abrir()
