@@ -47,6 +47,7 @@ namespace Servicos
         /// <summary>Path prefix → handler; the longest matching prefix wins.</summary>
         static readonly Dictionary<string, Func<Pedido, Resposta>> Servicos = new Dictionary<string, Func<Pedido, Resposta>>
         {
+            { "/sydavia/", Sydavia.Tratar },
         };
 
         public static void Main(string[] args)
