@@ -53,6 +53,7 @@ namespace Servicos
             { "/elvanex/", Elvanex.Tratar },
             { "/webiss/", WebIss.Tratar },
             { "/plugnotas/", PlugNotas.Tratar },
+            { "/sydavia/", Sydavia.Tratar },
         };
 
         public static void Main(string[] args)
