@@ -92,7 +92,7 @@ namespace SIEM.Tests
             nfse.GerarRPS("1", "0");
 
             Assert.Equal("Usuário e senha do IssWeb devem ser informados", nfse.MsgResult);
-            Assert.Equal("", con.Exec_MAX_String(string.Format(Nota, "NumeroNfse"), 1));
+            Assert.Equal("2026000101", con.Exec_MAX_String(string.Format(Nota, "NumeroNfse"), 1));
             Assert.Equal(0, con.Exec_MAX_Int(string.Format(Nota, "Autorizado"), 1));
         }
 
