@@ -12,8 +12,8 @@ INSERT INTO Cad_Cidade (Código, Cidade, Região, IBGE, COD_PAIS) VALUES
  (5, 'JOSE BONIFACIO', 2, 3525607, '01058');
 
 INSERT INTO Cd_Empresa (Código, Nome, Fantasia, CNPJ, IE, IM, CNAE, CRT, Endereco, Numero, Bairro, CEP, Cidade, Telefone, EMAIL) VALUES
- (1, 'Solnovex Sistemas Ltda', 'Solnovex', '12.345.678/0001-95', '081.234.56-7', '123456', '6201501', 1,
-  'Avenida Nossa Senhora da Penha', '1000', 'Praia do Canto', '29055-131', 1, '(27) 3333-4444', 'fiscal@solnovex.example');
+ (1, 'Empresa Teste Ltda', 'Empresa Teste', '12.345.678/0001-95', '081.234.56-7', '123456', '6201501', 1,
+  'Avenida Nossa Senhora da Penha', '1000', 'Praia do Canto', '29055-131', 1, '(27) 3333-4444', 'fiscal@empresateste.example');
 
 INSERT INTO Cad_Cliente (Código, TipoPessoa, Nome, Telefone, Fantasia, Celular, Fax, CPF, RG, InscMunicipal, Contato,
   Endereco, CEP, Cidade, Bairro, Numero, Complemento, DataCadastro, DataNascimento, Observacao, Bloqueado,
@@ -81,7 +81,7 @@ INSERT INTO CD_CONFIG_DEFINE (CAMPO, RESULTADO) VALUES
  (629, '1');
 
 INSERT INTO Venda_Representante (Código, Nome, CPF, Telefone, EMAIL, Cidade) VALUES
- (1, 'Carlos Pereira', '529.982.247-25', '(27) 99888-7766', 'carlos@solnovex.example', 1),
+ (1, 'Carlos Pereira', '529.982.247-25', '(27) 99888-7766', 'carlos@empresateste.example', 1),
  (2, 'Alfa Representações Ltda', '04.252.011/0001-10', '(11) 3555-0101', 'contato@alfarep.example', 2);
 
 INSERT INTO faturamento_nfo (Numero, dh_emissao, dh_competencia, vendedor, comprador, caminhoXML, autorizado, enviado, chaveAcesso) VALUES
