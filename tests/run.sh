@@ -14,6 +14,7 @@ bash stubs/certificado.sh
 pacotes=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 export MONO_IOMAP=all
 set +e
+pkill -f "$PWD/stubs/Servicos/bin/Servicos.exe"  # one left by ./siem may be of older code
 xvfb-run -a mono "$pacotes/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/SIEM.Tests.dll \
   -parallel none -xml run/testes.xml "$@"
 pkill -f "$PWD/stubs/Servicos/bin/Servicos.exe"
