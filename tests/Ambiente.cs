@@ -3,7 +3,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using Xunit;
 
@@ -20,20 +19,6 @@ namespace SIEM.Tests
         public const int Porta = 18090;
 
         public static readonly string Raiz = AcharRaiz();
-
-        static Ambiente()
-        {
-            // Mono's System.Web.Services, on its first call, makes the web configuration system the
-            // process's; in the runner's AppDomain that one reads the runner's config (no ProvedorDB),
-            // so the database fails after any SOAP call. Let it do that now, then put back the
-            // configuration the tests started with.
-            FieldInfo sistema = Type.GetType("System.Configuration.ConfigurationManager, System.Configuration, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")
-                .GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
-            object inicial = sistema.GetValue(null);
-            Type.GetType("System.Web.Configuration.WebConfigurationManager, System.Web, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")
-                .GetMethod("Init", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-            sistema.SetValue(null, inicial);
-        }
 
         static string AcharRaiz()
         {
