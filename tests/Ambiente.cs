@@ -1,3 +1,4 @@
+using AcessoDados;
 using Mono.Data.Sqlite;
 using System;
 using System.Diagnostics;
@@ -47,6 +48,10 @@ namespace SIEM.Tests
             string linha = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + banco;
             foreach (string ini in new[] { "DBLocal.ini", "DBMySQL.ini", "DBFirebird.ini" })
                 File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ini), linha);
+            // ConexaoDB reads its provider once. Read it now, before any test's first SOAP call: under Mono
+            // that call swaps the configuration system, and the test runner's domain (unlike SIEM.exe) then no
+            // longer sees App.config.
+            new ConexaoDB(TipoDB.Local).Get_DS("SELECT 1");
             Environment.CurrentDirectory = pasta;
             return pasta;
         }
