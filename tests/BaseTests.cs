@@ -1,7 +1,10 @@
 using AcessoDados;
 using ConfiguracaoBackup.Util;
+using System;
 using System.Data;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 namespace SIEM.Tests
@@ -20,6 +23,28 @@ namespace SIEM.Tests
             Assert.Single(itens.Rows);
             Assert.Equal("1", itens.Rows[0]["Nota"].ToString());
             Assert.Equal("SRV001", itens.Rows[0][3].ToString());
+        }
+
+        [Fact]
+        public void J1_SemArquivoEComODialogoCanceladoAConexaoAindaSeCria()
+        {
+            string pasta = Ambiente.NovoBanco();
+            EventHandler cancelar = (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.OfType<Servidor>().ToArray())
+                    f.Close();
+            };
+            Application.Idle += cancelar;
+            try
+            {
+                new ConexaoDBOPEN(TipoDB.Rede, pasta);
+            }
+            finally
+            {
+                Application.Idle -= cancelar;
+            }
+
+            Assert.False(File.Exists(Path.Combine(pasta, "DBRede.ini")));
         }
 
         [Fact]

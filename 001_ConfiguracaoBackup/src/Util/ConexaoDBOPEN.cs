@@ -42,8 +42,10 @@ namespace ConfiguracaoBackup.Util
                 frm.Dispose();
             }
 
-            // Runs even if the dialog closed without creating the file, so StreamReader can throw
-            // here.
+            // A dialog closed without saving leaves no file: strConexao stays as the base class set it.
+            if (!File.Exists(DIR))
+                return;
+
             var objReader = new StreamReader(DIR);
 
             try
