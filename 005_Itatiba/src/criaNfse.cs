@@ -10,6 +10,8 @@ using System.Xml.Serialization;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
+using System.Security;
+using System.Globalization;
 
 namespace Itatiba
 {
@@ -147,6 +149,7 @@ namespace Itatiba
                     oCliente.Cep = TabSimples.Rows[0][12].ToString().Replace(".", "").Replace("-", "");
                     oCliente.Telefone = TabSimples.Rows[0][3].ToString();
                     oCliente.Email = removeEspecial(TabSimples.Rows[0][36].ToString());
+                    oCliente.Numero = TabSimples.Rows[0]["Numero"].ToString();
 
                     //Pegar documento a ser exportado:             
                     StrSelecao = "SELECT * FROM Faturamento_Servico_Nota WHERE Faturamento_Servico_Nota.Codigo=" + codigoNota.ToString() + ";";
@@ -224,52 +227,43 @@ namespace Itatiba
                         XML += "<codseriedocumento>7</codseriedocumento>";
                         XML += "<codnaturezaoperacao>511</codnaturezaoperacao>";
                         XML += "<codigocidade>3</codigocidade>";
-                        XML += "<inscricaomunicipalemissor>99999</inscricaomunicipalemissor>";
-                        XML += "<dataemissao>10/05/2010</dataemissao>";
-                        XML += "<razaotomador>Empresa Teste – ltda.</razaotomador>";
-                        XML += "<nomefantasiatomador> Empresa Teste </nomefantasiatomador>";
-                        XML += "<enderecotomador>Rua Exemplo</enderecotomador>";
-                        XML += "<numeroendereco>100</numeroendereco>";
-                        XML += "<cidadetomador>Ribeirão Preto</cidadetomador>";
-                        XML += "<estadotomador>SP</estadotomador>";
+                        CultureInfo Br = new CultureInfo("pt-BR");
+                        XML += "<inscricaomunicipalemissor>" + SecurityElement.Escape(oPrestador.InscricaoMunicipal) + "</inscricaomunicipalemissor>";
+                        XML += "<dataemissao>" + oDados.DataEmissao.ToString("dd/MM/yyyy") + "</dataemissao>";
+                        XML += "<razaotomador>" + SecurityElement.Escape(oCliente.RazaoSocial) + "</razaotomador>";
+                        XML += "<nomefantasiatomador>" + SecurityElement.Escape(oCliente.RazaoSocial) + "</nomefantasiatomador>";
+                        XML += "<enderecotomador>" + SecurityElement.Escape(oCliente.Endereco) + "</enderecotomador>";
+                        XML += "<numeroendereco>" + SecurityElement.Escape(oCliente.Numero) + "</numeroendereco>";
+                        XML += "<cidadetomador>" + SecurityElement.Escape(ConexaoDB.Exec_MAX_String("SELECT Cidade FROM Cad_Cidade WHERE Cad_Cidade.Código=?", oCliente.CodigoMunicipioSiem)) + "</cidadetomador>";
+                        XML += "<estadotomador>" + oCliente.Uf + "</estadotomador>";
                         XML += "<paistomador>Brasil</paistomador>";
-                        XML += "<fonetomador>20000000</fonetomador>";
+                        XML += "<fonetomador>" + SecurityElement.Escape(oCliente.Telefone) + "</fonetomador>";
                         XML += "<faxtomador />";
-                        XML += "<ceptomador>79010100</ceptomador>";
-                        XML += "<bairrotomador>Centro</bairrotomador>";
-                        XML += "<emailtomador>teste@empresa-teste.example</emailtomador>";
-                        XML += "<tppessoa>J</tppessoa>";
-                        XML += "<cpfcnpjtomador>30669959085741</cpfcnpjtomador>";
+                        XML += "<ceptomador>" + oCliente.Cep + "</ceptomador>";
+                        XML += "<bairrotomador>" + SecurityElement.Escape(oCliente.Bairro) + "</bairrotomador>";
+                        XML += "<emailtomador>" + SecurityElement.Escape(oCliente.Email) + "</emailtomador>";
+                        XML += "<tppessoa>" + (oCliente.CpfCnpj.Length == 14 ? "J" : "F") + "</tppessoa>";
+                        XML += "<cpfcnpjtomador>" + oCliente.CpfCnpj + "</cpfcnpjtomador>";
                         XML += "<inscricaoestadualtomador />";
                         XML += "<inscricaomunicipaltomador />";
                         XML += "<tbfatura>";
                         XML += "<fatura>";
-                        XML += "<numfatura>10/2010</numfatura>";
-                        XML += "<vencimentofatura>10/10/2010</vencimentofatura>";
-                        XML += "<valorfatura>100</valorfatura>";
-                        XML += "</fatura>";
-                        XML += "<fatura>";
-                        XML += "<numfatura>11/2010</numfatura>";
-                        XML += "<vencimentofatura>10/11/2010</vencimentofatura>";
-                        XML += "<valorfatura>100</valorfatura>";
-                        XML += "</fatura>";
-                        XML += "<fatura>";
-                        XML += "<numfatura>12/2010</numfatura>";
-                        XML += "<vencimentofatura>10/12/2010</vencimentofatura>";
-                        XML += "<valorfatura>100</valorfatura>";
+                        XML += "<numfatura>" + oDados.Numero + "/" + oDados.DataEmissao.Year + "</numfatura>";
+                        XML += "<vencimentofatura>" + oDados.DataEmissao.ToString("dd/MM/yyyy") + "</vencimentofatura>";
+                        XML += "<valorfatura>" + oDados.ValorServicos.ToString(Br) + "</valorfatura>";
                         XML += "</fatura>";
                         XML += "</tbfatura>";
                         XML += "<tbservico>";
                         XML += "<servico>";
-                        XML += "<quantidade>2</quantidade>";
-                        XML += "<descricao>Serviços de Criação de Logomarca</descricao>";
-                        XML += "<codatividade>0101</codatividade>";
-                        XML += "<valorunitario>150</valorunitario>";
-                        XML += "<aliquota>5,5</aliquota>";
-                        XML += "<impostoretido>False</impostoretido>";
+                        XML += "<quantidade>1</quantidade>";
+                        XML += "<descricao>" + SecurityElement.Escape(oDados.Discriminacao) + "</descricao>";
+                        XML += "<codatividade>" + sItemListaServicoDesc + "</codatividade>";
+                        XML += "<valorunitario>" + oDados.ValorServicos.ToString(Br) + "</valorunitario>";
+                        XML += "<aliquota>" + oDados.Aliquota.ToString(Br) + "</aliquota>";
+                        XML += "<impostoretido>" + (oDados.IssRetido == 1 ? "True" : "False") + "</impostoretido>";
                         XML += "</servico>";
                         XML += "</tbservico>";
-                        XML += "<observacao>Observação</observacao>";
+                        XML += "<observacao />";
                         XML += "<razaotransportadora/>";
                         XML += "<cpfcnpjtransportadora/>";
                         XML += "<enderecotransportadora/>";
@@ -284,7 +278,7 @@ namespace Itatiba
                         XML += "<numerort/>";
                         XML += "<codigoseriert/>";
                         XML += "<dataemissaort/>";
-                        XML += "<fatorgerador>04/2010</fatorgerador>";
+                        XML += "<fatorgerador>" + oDados.DataEmissao.ToString("MM/yyyy") + "</fatorgerador>";
                         XML += "</nfd>";
                         XML += "</tbnfd>";
 
@@ -312,7 +306,6 @@ namespace Itatiba
                         CaminhoXMLSaveEnvio = System.IO.Path.Combine(CaminhoXML, @"NFse-" + nNFSE.ToString() + @"envLote.xml");
                         CaminhoXMLSaveRetorno = System.IO.Path.Combine(CaminhoXML, @"NFse-" + nNFSE.ToString() + @"retLote.xml");
 
-                        string MsgResult = null;
                         string CaminhoArquivoXML = @file_name;
 
                         CaminhoXMLSave = CaminhoArquivoXML;
@@ -385,7 +378,7 @@ namespace Itatiba
                             try
                             {
                                 var xml= GetXML(xmlDoc);
-                                NFse = soapCli.nfdEntrada("55555555555", "SENHA_DO_SERVICO", 3523404, xml);
+                                NFse = soapCli.nfdEntrada(Properties.Settings.Default.Itatiba_Login, Properties.Settings.Default.Itatiba_Senha, 3523404, xml);
                             }
                             catch (Exception ex)
                             {

@@ -32,5 +32,23 @@ namespace Itatiba.Properties {
                 return ((string)(this["Itatiba_Itatiba_wsUtil_nfse_WSUtilService"]));
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("55555555555")]
+        public string Itatiba_Login {
+            get {
+                return ((string)(this["Itatiba_Login"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("SENHA_DO_SERVICO")]
+        public string Itatiba_Senha {
+            get {
+                return ((string)(this["Itatiba_Senha"]));
+            }
+        }
     }
 }
