@@ -28,6 +28,7 @@ namespace SIEM.Tests
         [Fact]
         public void J2_GerarRPSGravaOProtocoloDoServicoEBloqueiaANota()
         {
+            con.Exec_SQL("UPDATE Cad_Cliente SET Nome = ? WHERE Código = 1", "Comércio Exemplo & Filhos <Matriz>");
             var nfse = Nfse();
             nfse.GerarRPS("1");
 
@@ -35,6 +36,10 @@ namespace SIEM.Tests
             Assert.Equal("RPS AUTORIZADO COM SUCESSO!", nfse.MsgResult);
             Assert.Contains("<Protocolo>" + nota["IdNfse"] + "</Protocolo>", File.ReadAllText(nota["EnderecoArquivoXML"].ToString()));
             Assert.True(Convert.ToBoolean(nota["Bloqueado"]));
+            // The customer's own city (São Paulo) and the exigibility of setting 225 ("0" is sent as 2).
+            string assinado = File.ReadAllText(Path.Combine("NFSe", "101", "NFSe-101rpsAss.xml"));
+            Assert.Matches(@"<CodigoMunicipio>3550308</CodigoMunicipio>\s*<Uf>SP</Uf>", assinado);
+            Assert.Contains("<ExigibilidadeISS>2</ExigibilidadeISS>", assinado);
         }
 
         [Fact]
@@ -68,6 +73,26 @@ namespace SIEM.Tests
             nfse.CancelarNota("1");
 
             Assert.Equal("NFS-e Nº " + numeroNfse + " já está cancelada.", nfse.MsgResult);
+        }
+
+        [Fact]
+        public void CancelamentoSemRespostaDoServicoMostraAFalha()
+        {
+            var config = Vitoria.Properties.Settings.Default;
+            string endereco = config.Vitoria_br_gov_es_vitoria_wsnfse_NotaFiscalService;
+            config["Vitoria_br_gov_es_vitoria_wsnfse_NotaFiscalService"] = "http://127.0.0.1:9/vitoria/NotaFiscalService";
+            var nfse = Nfse();
+            try
+            {
+                nfse.CancelarNota("1");
+            }
+            finally
+            {
+                config["Vitoria_br_gov_es_vitoria_wsnfse_NotaFiscalService"] = endereco;
+            }
+
+            Assert.NotEqual("", nfse.MsgResult);
+            Assert.False(Convert.ToBoolean(Nota()["Cancelado"]));
         }
     }
 }

@@ -11,6 +11,7 @@ using System.Threading;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Security.Cryptography;
+using System.Security;
 using Vitoria.br.gov.es.vitoria.wsnfse;
 using Itatiba;
 
@@ -193,7 +194,7 @@ namespace Vitoria
                         StrSelecao = "SELECT Estoque_Itens.ISS_TRIBUTACAO FROM Estoque_Itens WHERE (((Estoque_Itens.Código)='" + TabItens.Rows[0][3].ToString() + "'))";
                         dados.ItemListaServico = TabItens.Rows[0][10].ToString();
 
-                        dados.Discriminacao.Trim();
+                        dados.Discriminacao = dados.Discriminacao.Trim();
                     }
 
                     try
@@ -271,9 +272,9 @@ namespace Vitoria
                     // CodigoTributacaoMunicipio on the next line keeps the code as stored.
                     xmlStr = xmlStr + "<ItemListaServico>" + dados.ItemListaServico.Replace(".", "") + "</ItemListaServico>";
                     xmlStr += ("<CodigoTributacaoMunicipio>" + dados.ItemListaServico.ToString() + "</CodigoTributacaoMunicipio>").Trim();
-                    xmlStr += ("<Discriminacao>" + dados.Discriminacao + "</Discriminacao>").Trim();
+                    xmlStr += ("<Discriminacao>" + SecurityElement.Escape(dados.Discriminacao) + "</Discriminacao>").Trim();
                     xmlStr += ("<CodigoMunicipio>" + Tomador.CodigoMunicipioIbge.ToString() + "</CodigoMunicipio>").Trim();
-                    xmlStr = xmlStr + "<ExigibilidadeISS>" + dados.NatuOp + "</ExigibilidadeISS>";
+                    xmlStr = xmlStr + "<ExigibilidadeISS>" + Exigibilidade + "</ExigibilidadeISS>";
                     xmlStr += "</Servico>".Trim();
                     xmlStr += "<Prestador>";
                     xmlStr += "<CpfCnpj>";
@@ -300,12 +301,12 @@ namespace Vitoria
                     
                     xmlStr += "</CpfCnpj>";
                     xmlStr += "</IdentificacaoTomador>";
-                    xmlStr = xmlStr + "<RazaoSocial>" + Tomador.RazaoSocial + "</RazaoSocial>";
+                    xmlStr = xmlStr + "<RazaoSocial>" + SecurityElement.Escape(Tomador.RazaoSocial) + "</RazaoSocial>";
                     xmlStr += "<Endereco>";
-                    xmlStr = xmlStr + "<Endereco>" + Tomador.Endereco + "</Endereco>";
+                    xmlStr = xmlStr + "<Endereco>" + SecurityElement.Escape(Tomador.Endereco) + "</Endereco>";
                     xmlStr += "<Numero>0</Numero>";
-                    xmlStr = xmlStr + "<Bairro>" + Tomador.Bairro + "</Bairro>";
-                    xmlStr += "<CodigoMunicipio>2914802</CodigoMunicipio>"; //TOMADOR CIDADE
+                    xmlStr = xmlStr + "<Bairro>" + SecurityElement.Escape(Tomador.Bairro) + "</Bairro>";
+                    xmlStr += "<CodigoMunicipio>" + Tomador.CodigoMunicipioIbge + "</CodigoMunicipio>"; //TOMADOR CIDADE
                     xmlStr = xmlStr + "<Uf>" + Tomador.Uf + "</Uf>";
                     xmlStr += "</Endereco>";
                     xmlStr += "</Tomador>";
@@ -494,6 +495,7 @@ namespace Vitoria
                                         break;
                                 }
                             }
+                            textReader.Close();
                         }
                       }
                       catch (Exception ex)
@@ -769,6 +771,13 @@ namespace Vitoria
                 wsnotasfiscais.Dispose();
             }
 
+            // A failed call leaves "Erro" in the file, which is no XML: its cause is the result.
+            if (erro != "")
+            {
+                MsgResult = erro;
+                return;
+            }
+
             XmlTextReader textReader = new XmlTextReader(nomeXmlRetCanc);
             textReader.XmlResolver = null;
             string element = textReader.Name;
@@ -810,6 +819,7 @@ namespace Vitoria
                 }
 
             }
+            textReader.Close();
 
         }
     }
