@@ -18,14 +18,18 @@ namespace SIEM.Tests
         {
             string pasta = Ambiente.NovoBanco();
             Ambiente.Servicos();
+            var con = new ConexaoDB(TipoDB.Local);
+            con.Exec_SQL("UPDATE Cad_Cliente SET Nome = ? WHERE Código = 1", "Comércio <Matriz> Ltda");
+            con.Exec_SQL("UPDATE Faturamento_Servico_Nota_Itens SET vlPIS = 16.25 WHERE Nota = 1");
             var nfse = new criaNfse { oCertificado = Ambiente.Certificado() };
 
-            nfse.GerarRPS("1", "0");
+            nfse.GerarRPS("1", "8983");
 
             string dir = Path.Combine(pasta, "NFSe\\101");
             Assert.True(File.Exists(dir + "\\RPS-101.xml"));
-            Assert.Single(Xml(Path.Combine(dir, "NFSe-101rpsAss.xml")).GetElementsByTagName("Signature", SignedXml.XmlDsigNamespaceUrl));
-            var con = new ConexaoDB(TipoDB.Local);
+            XmlDocument assinado = Xml(Path.Combine(dir, "NFSe-101rpsAss.xml"));
+            Assert.Single(assinado.GetElementsByTagName("Signature", SignedXml.XmlDsigNamespaceUrl));
+            Assert.Equal("16.25", assinado.GetElementsByTagName("ValorPis")[0].InnerText);
             XmlDocument resposta = Xml(con.Exec_MAX_String(string.Format(Nota, "EnderecoArquivoXML"), 1));
             string numero = resposta.GetElementsByTagName("Numero")[0].InnerText;
             string codigo = resposta.GetElementsByTagName("CodigoVerificacao")[0].InnerText;
@@ -33,6 +37,39 @@ namespace SIEM.Tests
             Assert.Equal(codigo, con.Exec_MAX_String(string.Format(Nota, "CodVerificacao"), 1));
             Assert.Equal(1, con.Exec_MAX_Int(string.Format(Nota, "Autorizado"), 1));
             Assert.Contains(numero, nfse.MsgResult);
+        }
+
+        [Fact]
+        public void CidadeSemConectorNaoEnvia()
+        {
+            Ambiente.NovoBanco();
+            Ambiente.Servicos();
+            var nfse = new criaNfse { oCertificado = Ambiente.Certificado() };
+
+            nfse.GerarRPS("1", "0");
+
+            Assert.Equal("", nfse.MsgResult);
+            Assert.Equal("2026000101", new ConexaoDB(TipoDB.Local).Exec_MAX_String(string.Format(Nota, "NumeroNfse"), 1));
+        }
+
+        [Fact]
+        public void ConectorQueFalhaMostraOErro()
+        {
+            Ambiente.NovoBanco();
+            var config = Sydavia.Properties.Settings.Default;
+            string endereco = config.Sydavia_IssWeb_Cidade;
+            config["Sydavia_IssWeb_Cidade"] = "http://127.0.0.1:9/sydavia/{0}";
+            var nfse = new criaNfse { oCertificado = Ambiente.Certificado() };
+            try
+            {
+                nfse.GerarRPS("1", "8983");
+            }
+            finally
+            {
+                config["Sydavia_IssWeb_Cidade"] = endereco;
+            }
+
+            Assert.NotEqual("", nfse.MsgResult);
         }
 
         [Fact]
@@ -86,12 +123,12 @@ namespace SIEM.Tests
             Ambiente.NovoBanco();
             Ambiente.Servicos();
             var con = new ConexaoDB(TipoDB.Local);
-            con.Exec_SQL("DELETE FROM CD_CONFIG_DEFINE WHERE CAMPO = ?", 282);
+            con.Exec_SQL("UPDATE Cad_Cliente SET Nome = '' WHERE Código = 1");
             var nfse = new criaNfse { oCertificado = Ambiente.Certificado() };
 
-            nfse.GerarRPS("1", "0");
+            nfse.GerarRPS("1", "8983");
 
-            Assert.Equal("Usuário e senha do IssWeb devem ser informados", nfse.MsgResult);
+            Assert.Equal("Razão social do tomador não informada", nfse.MsgResult);
             Assert.Equal("2026000101", con.Exec_MAX_String(string.Format(Nota, "NumeroNfse"), 1));
             Assert.Equal(0, con.Exec_MAX_Int(string.Format(Nota, "Autorizado"), 1));
         }

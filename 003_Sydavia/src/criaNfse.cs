@@ -9,6 +9,7 @@ using System.Data;
 using System.Windows.Forms;
 using System.Xml;
 using System.Security.Cryptography;
+using System.Security;
 using System.Security.Cryptography.Xml;
 using System.Security.Cryptography.X509Certificates;
 
@@ -33,9 +34,8 @@ namespace Sydavia
         /// <summary>
         /// Generates the RPS XML for billing record nNFSE, writes it under NFSe\&lt;Numero&gt; in
         /// the current directory, signs it with oCertificado and sends it through the city
-        /// connector. oCertificado must be set before the call, because the signing step reads its
-        /// private key. The Cidade argument is overwritten before dispatch, so the value passed in
-        /// has no effect on routing.
+        /// connector of Cidade (the city's code). oCertificado must be set before the call, because
+        /// the signing step reads its private key.
         /// </summary>
         public  void GerarRPS(string nNFSE,string Cidade)
         {
@@ -218,6 +218,7 @@ namespace Sydavia
                         // is left unrounded and is formatted with four decimals further down.
                         dados.ValorServicos = decimal.Round(decimal.Parse(taxas.Rows[0][7].ToString()), 2);
                         dados.ValorDeducoes = decimal.Round(decimal.Zero, 2);
+                        dados.ValorPis = decimal.Round(decimal.Parse(taxas.Rows[0]["vlPIS"].ToString()), 2);
                         dados.ValorCofins = decimal.Round(decimal.Parse(taxas.Rows[0][26].ToString()), 2);
                         dados.ValorInss = decimal.Round(decimal.Parse(taxas.Rows[0][28].ToString()), 2);
                         dados.ValorIr = decimal.Round(decimal.Parse(taxas.Rows[0][34].ToString()), 2);
@@ -290,9 +291,8 @@ namespace Sydavia
                         optante_simples_nacional = "2";
                     }
                     // Both rate settings (281 and 282) are passed to every connector. If either is
-                    // empty, the user is warned and nothing is generated or sent. A null result
-                    // does not equal "", so it gets past this check.
-                    if(Aliquota_Espv == "" || aliquota_Cnae == "")
+                    // empty or missing, the user is warned and nothing is generated or sent.
+                    if(string.IsNullOrEmpty(Aliquota_Espv) || string.IsNullOrEmpty(aliquota_Cnae))
                     {
                         MessageBox.Show("Alguma configuração necessária para a emissão não está preenchida!! Entre em contato com a Solnovex Sistemas");
                     }
@@ -300,8 +300,7 @@ namespace Sydavia
                     {
                         string UTF8 = "";
                         // The XML is built by concatenation; removeEspecial removes only "&" and
-                        // "'" and does not escape "<" or ">", so those characters in customer or
-                        // item text would break the XML.
+                        // "'", so customer and item text is escaped where it is written.
                         UTF8 = UTF8 + "<GerarNfseEnvio xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\">";
                         UTF8 = UTF8 + "<Rps xmlns=\"http://www.abrasf.org.br/nfse.xsd\">";
                         // This Id must equal the signature reference Uri built later ("#Rps" +
@@ -322,8 +321,6 @@ namespace Sydavia
                         // Decimal separators are forced to "." so the output does not depend on
                         // the machine's culture; e.g. 150,46 becomes 150.46.
                         UTF8 = UTF8 + "<ValorServicos>" + (dados.ValorServicos).ToString("0.00").Replace(",", ".") + "</ValorServicos>";
-                        // ValorPis is never assigned in this method, so it carries whatever value
-                        // Dados gives it by default.
                         UTF8 = UTF8 + ("<ValorPis>" + (dados.ValorPis).ToString().Replace(",", ".") + "</ValorPis>").Trim();
                         UTF8 = UTF8 + ("<ValorCofins>" + (dados.ValorCofins).ToString().Replace(",", ".") + "</ValorCofins>").Trim();
                         UTF8 = UTF8 + ("<ValorInss>" + (dados.ValorInss).ToString().Replace(",", ".") + "</ValorInss>").Trim();
@@ -335,12 +332,11 @@ namespace Sydavia
                         UTF8 = UTF8 + "</Valores>";
                         UTF8 = UTF8 + "<IssRetido>" + (dados.IssRetido).ToString() + "</IssRetido>";
                         UTF8 = UTF8 + "<ItemListaServico>" + dados.ItemListaServico + "</ItemListaServico>";
-                        UTF8 = UTF8 + "<Discriminacao>" + dados.Discriminacao + "</Discriminacao>";
+                        UTF8 = UTF8 + "<Discriminacao>" + SecurityElement.Escape(dados.Discriminacao) + "</Discriminacao>";
                         UTF8 = UTF8 + "<CodigoMunicipio>" + (cabec.CodigoMunicipioIbge).ToString() + "</CodigoMunicipio>";
-                        // CodigoPais and ExigibilidadeISS are fixed literals. The ExigibilidadeISS
-                        // read from the item above is not used here.
+                        // CodigoPais is a fixed literal; ExigibilidadeISS is the item's.
                         UTF8 = UTF8 + "<CodigoPais>1058</CodigoPais>";
-                        UTF8 = UTF8 + "<ExigibilidadeISS>1</ExigibilidadeISS>";
+                        UTF8 = UTF8 + "<ExigibilidadeISS>" + dados.ExigibilidadeISS + "</ExigibilidadeISS>";
                         UTF8 = UTF8 + "<MunicipioIncidencia>" + (cabec.CodigoMunicipioIbge).ToString() + "</MunicipioIncidencia>";
                         UTF8 = UTF8 + "</Servico>";
                         UTF8 = UTF8 + "<Prestador>";
@@ -365,12 +361,12 @@ namespace Sydavia
 
                         UTF8 = UTF8 + "              </CpfCnpj>".Trim();
                         UTF8 = UTF8 + "</IdentificacaoTomador>";
-                        UTF8 = UTF8 + "<RazaoSocial>" + (cliente.RazaoSocial) + "</RazaoSocial>";
+                        UTF8 = UTF8 + "<RazaoSocial>" + SecurityElement.Escape(cliente.RazaoSocial) + "</RazaoSocial>";
                         UTF8 = UTF8 + "<Endereco>";
-                        UTF8 = UTF8 + "<Endereco>" + cliente.Endereco + "</Endereco>";
+                        UTF8 = UTF8 + "<Endereco>" + SecurityElement.Escape(cliente.Endereco) + "</Endereco>";
                         // The address number is always sent as 0.
                         UTF8 = UTF8 + "<Numero>0</Numero>";
-                        UTF8 = UTF8 + "<Bairro>" + cliente.Bairro + "</Bairro>";
+                        UTF8 = UTF8 + "<Bairro>" + SecurityElement.Escape(cliente.Bairro) + "</Bairro>";
                         UTF8 = UTF8 + "<CodigoMunicipio>" + (cliente.CodigoMunicipioIbge).ToString() + "</CodigoMunicipio>";
                         UTF8 = UTF8 + "<Uf>" + (cliente.Uf) + "</Uf>";
                         UTF8 = UTF8 + "<Cep>" + cliente.Cep + "</Cep>";
@@ -505,14 +501,9 @@ namespace Sydavia
                             xmldoc.Save(writer);
                         }
 
-                        // Routing is forced to the connector for code 8983, so every other branch
-                        // below is unreachable while this assignment stays.
-                        Cidade = "8983";
-                        
                         // Each connector receives the signed file path, both rate settings, the
                         // billing code and the certificate, and its return value goes into
-                        // MsgResult. An exception from a connector is swallowed, leaving MsgResult
-                        // as it was before.
+                        // MsgResult. An exception from a connector puts its message there.
                         try
                         {
                             if (Cidade == "8983")//JOSE BONIFACIO
@@ -806,7 +797,10 @@ namespace Sydavia
                                 MsgResult = sudme.envianota(assina, aliquota_Cnae, Aliquota_Espv, nNFSE, oCertificado);
                             }
                         }
-                        catch { }
+                        catch (Exception ex)
+                        {
+                            MsgResult = ex.Message;
+                        }
                     }
                 }
             }
@@ -834,6 +828,7 @@ namespace Sydavia
             Valor = Valor.Replace("ò", "o");
             Valor = Valor.Replace("õ", "o");
             Valor = Valor.Replace("ô", "o");
+            Valor = Valor.Replace("ú", "u");
             Valor = Valor.Replace("ù", "u");
             Valor = Valor.Replace("ü", "u");
             Valor = Valor.Replace("ç", "c");
