@@ -170,6 +170,7 @@ namespace Vitoria
                         // 1234.57.
                         dados.ValorServicos = decimal.Round(decimal.Parse(TabItens.Rows[0][7].ToString()), 2);
                         dados.ValorDeducoes = decimal.Round(decimal.Zero, 2);
+                        dados.ValorPis = decimal.Round(decimal.Parse(TabItens.Rows[0]["vlPIS"].ToString()), 2);
                         dados.ValorCofins = decimal.Round(decimal.Parse(TabItens.Rows[0][26].ToString()), 2);
                         dados.ValorInss = decimal.Round(decimal.Parse(TabItens.Rows[0][28].ToString()), 2);
                         dados.ValorIr = decimal.Round(decimal.Parse(TabItens.Rows[0][34].ToString()), 2);
@@ -542,6 +543,7 @@ namespace Vitoria
             Modificada = Modificada.Replace("ò", "o");
             Modificada = Modificada.Replace("õ", "o");
             Modificada = Modificada.Replace("ô", "o");
+            Modificada = Modificada.Replace("ú", "u");
             Modificada = Modificada.Replace("ù", "u");
             Modificada = Modificada.Replace("ü", "u");
             Modificada = Modificada.Replace("ç", "c");

@@ -450,6 +450,7 @@ namespace Itatiba
             VarRetorno = VarRetorno.Replace("ò", "o");
             VarRetorno = VarRetorno.Replace("õ", "o");
             VarRetorno = VarRetorno.Replace("ô", "o");
+            VarRetorno = VarRetorno.Replace("ú", "u");
             VarRetorno = VarRetorno.Replace("ù", "u");
             VarRetorno = VarRetorno.Replace("ü", "u");
             VarRetorno = VarRetorno.Replace("ç", "c");

@@ -522,6 +522,7 @@ namespace Elvanex
             result = result.Replace("ò", "o");
             result = result.Replace("õ", "o");
             result = result.Replace("ô", "o");
+            result = result.Replace("ú", "u");
             result = result.Replace("ù", "u");
             result = result.Replace("ü", "u");
             result = result.Replace("ç", "c");

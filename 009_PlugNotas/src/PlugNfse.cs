@@ -638,6 +638,7 @@ namespace PlugNotas
             retorno = retorno.Replace("õ", "o");
             retorno = retorno.Replace("ô", "o");
 
+            retorno = retorno.Replace("ú", "u");
             retorno = retorno.Replace("ù", "u");
             retorno = retorno.Replace("ü", "u");
 
