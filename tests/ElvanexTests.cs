@@ -1,3 +1,4 @@
+using AcessoDados;
 using Elvanex;
 using System.IO;
 using System.Linq;
@@ -15,6 +16,7 @@ namespace SIEM.Tests
             string pasta = Ambiente.NovoBanco();
             Ambiente.Servicos();
             int pedidos = Pedidos();
+            new ConexaoDB(TipoDB.Local).Exec_SQL("UPDATE Cad_Cliente SET Nome = ? WHERE Código = 1", "Comércio Exemplo & Filhos Ltda");
             var nfse = new criaNfse { oCertificado = Ambiente.Certificado() };
 
             nfse.GerarRPS("1");
@@ -22,6 +24,8 @@ namespace SIEM.Tests
             Assert.Contains("<Numero>101</Numero>", File.ReadAllText(Path.Combine(nota, "NFSe-101.xml")));
             Assert.True(Assinado(Path.Combine(nota, "NFSe-101rpsAss.xml")));
             Assert.Equal(pedidos + 1, Pedidos());
+            // The service took the note's RPS: it refuses one with an error, which is the result.
+            Assert.Equal("", nfse.MsgResult);
 
             nfse.EmitirNfse("1");
             Assert.True(Assinado(Path.Combine(nota, "NFSe-101rpsConsAss.xml")));
@@ -29,6 +33,26 @@ namespace SIEM.Tests
 
             nfse.CancelarNota("1");
             Assert.True(Assinado(Path.Combine(pasta, "NFSe", "1", "NFSe-1rpsCanAss.xml")));
+        }
+
+        [Fact]
+        public void GerarRPSSemRespostaDoServicoMostraAFalha()
+        {
+            Ambiente.NovoBanco();
+            var config = Elvanex.Properties.Settings.Default;
+            string endereco = config.Elvanex_br_com_sigiss_elvanex_WebServiceSigISS;
+            config["Elvanex_br_com_sigiss_elvanex_WebServiceSigISS"] = "http://127.0.0.1:9/elvanex/WebServiceSigISS";
+            var nfse = new criaNfse { oCertificado = Ambiente.Certificado() };
+            try
+            {
+                nfse.GerarRPS("1");
+            }
+            finally
+            {
+                config["Elvanex_br_com_sigiss_elvanex_WebServiceSigISS"] = endereco;
+            }
+
+            Assert.NotEqual("", nfse.MsgResult);
         }
 
         /// <summary>GerarNota requests the stand-in has answered (without an exception).</summary>

@@ -7,6 +7,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
@@ -231,7 +232,7 @@ namespace Elvanex
                             }
                             StrSelecao = "SELECT Estoque_Itens.ISS_TRIBUTACAO FROM Estoque_Itens WHERE (((Estoque_Itens.Código)='" + TabItens.Rows[0][3].ToString() + "'))";
                             dados.ItemListaServico = TabItens.Rows[0][10].ToString();
-                            dados.Discriminacao.Trim();
+                            dados.Discriminacao = dados.Discriminacao.Trim();
 
                         }
                         try { NfseFolderPath = Path.Combine(Environment.CurrentDirectory, "NFSe\\" + dados.Numero); }
@@ -252,8 +253,8 @@ namespace Elvanex
                         
                         string _XMLGeraNFSe;
                         _XMLGeraNFSe = "";
-                        // The XML is built by string concatenation, so field values are inserted
-                        // without escaping. Element order follows the order of the appends below.
+                        // The XML is built by string concatenation; free text is escaped where it is
+                        // inserted. Element order follows the order of the appends below.
                         _XMLGeraNFSe += "<EnviarLoteRpsEnvio xmlns:xs=\"http://www.nfsebrasil.net.br/nfse/rps/xsd/rps.xsd\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\">";
                         _XMLGeraNFSe += "<LoteRps>";
                         _XMLGeraNFSe += "<NumeroLote>1</NumeroLote>";
@@ -304,7 +305,7 @@ namespace Elvanex
                         _XMLGeraNFSe += "</Valores>";
                         // Dots are removed from the service item code, e.g. 1.07 becomes 107.
                         _XMLGeraNFSe += "<ItemListaServico>" + dados.ItemListaServico.Replace(".", "") + "</ItemListaServico>";
-                        _XMLGeraNFSe += "<Discriminacao>" + dados.Discriminacao + "</Discriminacao>";
+                        _XMLGeraNFSe += "<Discriminacao>" + SecurityElement.Escape(dados.Discriminacao) + "</Discriminacao>";
                         _XMLGeraNFSe += "<MunicipioPrestacaoServico>" + prest.CodigoMunicipioIbge.ToString() + "</MunicipioPrestacaoServico>";
                         _XMLGeraNFSe += "</Servico>";
                         _XMLGeraNFSe += "<Prestador>";
@@ -328,11 +329,11 @@ namespace Elvanex
                         }
                         _XMLGeraNFSe += "</CpfCnpj>";
                         _XMLGeraNFSe += "</IdentificacaoTomador>";
-                        _XMLGeraNFSe += "<RazaoSocial>" + tom.RazaoSocial + "</RazaoSocial>";
+                        _XMLGeraNFSe += "<RazaoSocial>" + SecurityElement.Escape(tom.RazaoSocial) + "</RazaoSocial>";
                         _XMLGeraNFSe += "<Endereco>";
-                        _XMLGeraNFSe += "<Endereco>" + tom.Endereco + "</Endereco>";
+                        _XMLGeraNFSe += "<Endereco>" + SecurityElement.Escape(tom.Endereco) + "</Endereco>";
                         _XMLGeraNFSe += "<Numero>0</Numero>";
-                        _XMLGeraNFSe += "<Bairro>" + tom.Bairro + "</Bairro>";
+                        _XMLGeraNFSe += "<Bairro>" + SecurityElement.Escape(tom.Bairro) + "</Bairro>";
                         _XMLGeraNFSe += "<Cidade>" + tom.CodigoMunicipioIbge.ToString() + "</Cidade>";
                         _XMLGeraNFSe += "<Estado>" + tom.Uf + "</Estado>";
                         _XMLGeraNFSe += "<Cep>" + tom.Cep + "</Cep>";
@@ -421,29 +422,29 @@ namespace Elvanex
 
                         //preenche todas os dados necessários para emitir nota
                         tcDescricaoRps rps = new tcDescricaoRps();
-                        rps.ccm = "teste";
-                        rps.cnpj = "teste";
+                        rps.ccm = prest.InscricaoMunicipal;
+                        rps.cnpj = prest.Cnpj;
                         rps.senha = "senha";
                         rps.aliquota_simples = "0";
-                        rps.servico = 103;
+                        rps.servico = int.Parse(dados.ItemListaServico.Replace(".", ""));
                         rps.situacao = "tp";
-                        rps.valor = "10,00";
-                        rps.@base = "10,00";
-                        rps.descricaoNF = "PRESTAÇÃO DE SERVIÇOS DE INFORMATICA";
+                        rps.valor = dados.ValorServicos.ToString("0.00").Replace(".", ",");
+                        rps.@base = dados.ValorServicos.ToString("0.00").Replace(".", ",");
+                        rps.descricaoNF = dados.Discriminacao;
                         rps.tomador_tipo = 4;
-                        rps.tomador_cnpj = "00000000000000";
-                        rps.tomador_email = "contato@empresa-teste.example";
-                        rps.tomador_razao = "EMPRESA TESTE LTDA";
-                        rps.tomador_endereco = "RUA EXEMPLO, 100";
+                        rps.tomador_cnpj = tom.CpfCnpj;
+                        rps.tomador_email = tom.Email;
+                        rps.tomador_razao = tom.RazaoSocial;
+                        rps.tomador_endereco = tom.Endereco;
                         rps.tomador_numero = "0";
-                        rps.tomador_bairro = "CENTRO";
-                        rps.tomador_CEP = "15200000";
-                        rps.tomador_cod_cidade = "3525706";
-                        rps.rps_num = 1;
-                        rps.rps_serie = "0";
-                        rps.rps_dia = 11;
-                        rps.rps_mes = 9;
-                        rps.rps_ano = 2017;
+                        rps.tomador_bairro = tom.Bairro;
+                        rps.tomador_CEP = tom.Cep;
+                        rps.tomador_cod_cidade = tom.CodigoMunicipioIbge.ToString();
+                        rps.rps_num = int.Parse(dados.Numero);
+                        rps.rps_serie = dados.Serie;
+                        rps.rps_dia = dados.DataEmissao.Day;
+                        rps.rps_mes = dados.DataEmissao.Month;
+                        rps.rps_ano = dados.DataEmissao.Year;
 
                         tcRetornoNota ret;
                         tcEstruturaDescricaoErros[] errors;
@@ -458,13 +459,18 @@ namespace Elvanex
                             {
                                 strNRec = GetXML(xmlDoc);
                                 ret = serv.GerarNota(rps, out errors);
-                                // Throws when errors is null or empty; the catch then records that
-                                // exception message in StrErro.
-                                _erro = errors[0].DescricaoErro.ToString();    //ver se deu erro na transmissão
+                                // A refused RPS comes back with its errors; the first one is the
+                                // result. An accepted one has none.
+                                if (errors != null && errors.Length > 0)
+                                {
+                                    _erro = errors[0].DescricaoErro.ToString();    //ver se deu erro na transmissão
+                                    MsgResult = _erro;
+                                }
                             }
                             catch (Exception ex)
                             {
                                 StrErro = ex.Message;
+                                MsgResult = StrErro;
                             }
                             try
                             {
@@ -503,7 +509,7 @@ namespace Elvanex
 
         /// <summary>
         /// Maps only the listed Portuguese accented letters and ç to plain ASCII, and removes ª and
-        /// º. Other characters, including upper-case Ê and lower-case ú, are left unchanged. Null
+        /// º. Other characters, including upper-case Ê, are left unchanged. Null
         /// input throws.
         /// </summary>
         private string removeEspecial(string Original)
@@ -1158,6 +1164,7 @@ namespace Elvanex
                                 break;
                         }
                     }
+                    reader.Close();
                 }
             }
             finally
