@@ -64,7 +64,7 @@ namespace WebIss
 					// Reads the signed RPS file it is given (left in NFSe\<rps> by the module that builds it).
 					xmlDoc.Load(caminho);
 					string xml = GetXML(xmlDoc);
-					string cabecalho = "<Cabecalho Versao =\"1\" xmlns=\"\">";
+					string cabecalho = "<Cabecalho Versao =\"1\" xmlns=\"\"></Cabecalho>";
 					resposta = nfseWSService.GerarNfse(cabecalho, xml);
 				}
 				catch (Exception ex)

@@ -1,6 +1,6 @@
 // Stand-in for the WebIss NFS-e service of Aracaju (GerarNfse), called by 010_WebIss's
-// Aracaju.envianota through its NfseWSService proxy: it checks the signed RPS it is sent
-// (a well-formed GerarNfseEnvio whose signature verifies, with the provider and the values),
+// Aracaju.envianota through its NfseWSService proxy: it checks the header (well-formed) and the
+// signed RPS it is sent (a well-formed GerarNfseEnvio whose signature verifies, with the provider and the values),
 // gives an accepted one the next protocol and keeps it, and answers GerarNfseResposta with
 // Protocolo, or with ListaMensagemRetorno/MensagemRetorno/Mensagem when it refuses the RPS.
 using System.Collections.Generic;
@@ -23,7 +23,7 @@ namespace Servicos
             if (operacao == null || operacao.Name.LocalName != "GerarNfse")
                 return new Resposta("Operação não suportada", 500, "text/plain");
             string xml = Soap.Parametro(operacao, "xml");
-            string erro = Conferir(xml);
+            string erro = Cabecalho(Soap.Parametro(operacao, "cabecalho")) ?? Conferir(xml);
             var resposta = new XElement(Nfse + "GerarNfseResposta");
             if (erro == null)
             {
@@ -36,6 +36,20 @@ namespace Servicos
                                  new XElement(Nfse + "MensagemRetorno", new XElement(Nfse + "Mensagem", erro))));
             string texto = "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + resposta.ToString(SaveOptions.DisableFormatting);
             return Soap.Responder(new XElement(Ws + "GerarNfseResponse", new XElement("GerarNfseResult", texto)));
+        }
+
+        /// <summary>Why the header is refused, or null when it is well-formed.</summary>
+        static string Cabecalho(string xml)
+        {
+            try
+            {
+                XElement.Parse(xml ?? "");
+                return null;
+            }
+            catch (XmlException ex)
+            {
+                return "Cabeçalho mal formado: " + ex.Message;
+            }
         }
 
         /// <summary>Why the RPS is refused, or null when it is accepted.</summary>
