@@ -78,6 +78,9 @@ namespace SIEM.Tests
             string cancela = Plug("cancelar", "3");
             Assert.NotEqual("", Nota("cancellationProtocol"));
             Assert.Contains("Protocolo: " + Nota("cancellationProtocol"), cancela);
+            // The cancellation is still processing at the first consult: the note is not cancelled yet.
+            Assert.Contains("Status: PROCESSANDO", Plug("consultar", "3"));
+            Assert.False(Marcada("Cancelado"));
             Plug("consultar", "3");
             Assert.True(Marcada("Cancelado"));
 

@@ -207,7 +207,7 @@ namespace PlugNotas
                         + "\n Data: " + nfseConsultada.data.date + "\n Protocolo: " + nfseConsultada.data.protocol + "\n Status: " + nfseConsultada.data.status;
 
 
-                    if (StrEndereco.Equals("https://api.plugnotas.com.br"))
+                    if (nfseConsultada.data.status != null || StrEndereco.Equals("https://api.plugnotas.com.br"))
                     {
                         if (nfseConsultada.data.status != null)
                         {

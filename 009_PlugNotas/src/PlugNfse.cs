@@ -221,7 +221,7 @@ namespace PlugNotas
 
                 // If pINSS cannot be converted (for example, it is DBNull), the rate is rebuilt
                 // from the amount. Example: vlINSS 110 on servico 1000 gives 11. A servico of 0
-                // makes this division produce a non-finite double.
+                // gives a rate of 0.
                 double pINSS = 0.0;
                 try
                 {
@@ -229,7 +229,7 @@ namespace PlugNotas
                 }
                 catch
                 {
-                    pINSS = Convert.ToDouble(drItens["vlINSS"]) / valor.servico * 100;
+                    pINSS = valor.servico == 0 ? 0 : Convert.ToDouble(drItens["vlINSS"]) / valor.servico * 100;
                 };
 
                 // CSLL has no stored rate and is always derived. Example: vlCSLL 10 on servico
@@ -240,7 +240,7 @@ namespace PlugNotas
                     pis = new RetencaoImposto(Convert.ToDouble(drItens["pPIS"]), Convert.ToDouble(drItens["vlPIS"])),
                     cofins = new RetencaoImposto(Convert.ToDouble(drItens["pCOFINS"]), Convert.ToDouble(drItens["vlCOFINS"])),
                     irrf = new RetencaoImposto(Convert.ToDouble(drItens["pIR"]), Convert.ToDouble(drItens["vlIR"])),
-                    csll = new RetencaoImposto(Convert.ToDouble(drItens["vlCSLL"]) / valor.servico * 100, Convert.ToDouble(drItens["vlCSLL"])),
+                    csll = new RetencaoImposto(valor.servico == 0 ? 0 : Convert.ToDouble(drItens["vlCSLL"]) / valor.servico * 100, Convert.ToDouble(drItens["vlCSLL"])),
                     inss = new RetencaoImposto(pINSS, Convert.ToDouble(drItens["vlINSS"]))
                 };
 

@@ -5,6 +5,7 @@
 // (appSettings "PlugNotasChave" in Servicos.exe.config). A sent note is checked (provider, taker,
 // services with values), given an id and kept in memory; the city then authorizes it with an
 // NFS-e number and verification code, or rejects it when the taker's CPF/CNPJ check digits fail.
+// A cancellation is still processing at its first status query and done from the second on.
 // PDF and XML are made from what was sent.
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -25,7 +26,7 @@ namespace Servicos
         class Nota
         {
             public string Id, Protocolo, Status, Motivo, CodigoVerificacao, ProtocoloCancelamento;
-            public int NumeroNfse, NumeroDps;
+            public int NumeroNfse, NumeroDps, ConsultasCancelamento;
             public DateTime DataCancelamento;
             public JToken Enviada, Cancelamento;
         }
@@ -187,10 +188,11 @@ namespace Servicos
                 return Erro(404, "Protocolo de cancelamento não encontrado: " + protocolo);
             string resposta = "NFS-e " + nota.NumeroNfse + " cancelada" +
                 (nota.Cancelamento == null ? "" : " (código " + Texto(nota.Cancelamento, "codigo") + ": " + Texto(nota.Cancelamento, "motivo") + ")");
+            bool concluido = nota.ConsultasCancelamento++ > 0;
             return Json(200, new JObject
             {
-                ["message"] = "Cancelamento concluído",
-                ["data"] = new JObject { ["response"] = resposta, ["date"] = nota.DataCancelamento.ToString("yyyy-MM-ddTHH:mm:ss"), ["protocol"] = protocolo, ["status"] = "CONCLUIDO" }
+                ["message"] = concluido ? "Cancelamento concluído" : "Cancelamento em processamento",
+                ["data"] = new JObject { ["response"] = resposta, ["date"] = nota.DataCancelamento.ToString("yyyy-MM-ddTHH:mm:ss"), ["protocol"] = protocolo, ["status"] = concluido ? "CONCLUIDO" : "PROCESSANDO" }
             });
         }
 
