@@ -76,22 +76,26 @@ namespace SIEM.Tests
         }
 
         [Fact]
-        public void CancelamentoSemRespostaDoServicoMostraAFalha()
+        public void EnvioECancelamentoSemRespostaDoServicoMostramAFalha()
         {
             var config = Vitoria.Properties.Settings.Default;
             string endereco = config.Vitoria_br_gov_es_vitoria_wsnfse_NotaFiscalService;
             config["Vitoria_br_gov_es_vitoria_wsnfse_NotaFiscalService"] = "http://127.0.0.1:9/vitoria/NotaFiscalService";
-            var nfse = Nfse();
+            var envio = Nfse();
+            var cancelamento = Nfse();
             try
             {
-                nfse.CancelarNota("1");
+                envio.GerarRPS("1");
+                cancelamento.CancelarNota("1");
             }
             finally
             {
                 config["Vitoria_br_gov_es_vitoria_wsnfse_NotaFiscalService"] = endereco;
             }
 
-            Assert.NotEqual("", nfse.MsgResult);
+            Assert.False(string.IsNullOrEmpty(envio.MsgResult));
+            Assert.False(Convert.ToBoolean(Nota()["Bloqueado"]));
+            Assert.NotEqual("", cancelamento.MsgResult);
             Assert.False(Convert.ToBoolean(Nota()["Cancelado"]));
         }
     }

@@ -451,7 +451,7 @@ namespace Vitoria
 
                         // The reply is parsed only when it contains the response element at a
                         // position after the first character. A failed call, which leaves "Erro",
-                        // skips parsing.
+                        // skips parsing and its cause is the result.
                         if (_resultado.IndexOf("EnviarLoteRpsResposta") > 0)
                         {
                             XmlTextReader textReader = new XmlTextReader(nomeXmlRetLote);
@@ -497,6 +497,10 @@ namespace Vitoria
                                 }
                             }
                             textReader.Close();
+                        }
+                        else
+                        {
+                            MsgResult = erro;
                         }
                       }
                       catch (Exception ex)
