@@ -1,6 +1,7 @@
 using AcessoDados;
 using Mono.Data.Sqlite;
 using System;
+using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
@@ -62,6 +63,21 @@ namespace SIEM.Tests
             if (!File.Exists(pfx))
                 Process.Start("bash", Path.Combine(Raiz, "stubs/certificado.sh")).WaitForExit();
             return new X509Certificate2(pfx, "teste", X509KeyStorageFlags.Exportable);
+        }
+
+        /// <summary>Runs acao with the service address setting nome pointing at a port where nothing listens.</summary>
+        public static void SemServico(ApplicationSettingsBase config, string nome, Action acao)
+        {
+            object endereco = config[nome];
+            config[nome] = "http://127.0.0.1:9/";
+            try
+            {
+                acao();
+            }
+            finally
+            {
+                config[nome] = endereco;
+            }
         }
 
         /// <summary>The stand-in's output: one line "METHOD /path → status" per request.</summary>

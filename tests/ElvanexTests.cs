@@ -39,18 +39,9 @@ namespace SIEM.Tests
         public void GerarRPSSemRespostaDoServicoMostraAFalha()
         {
             Ambiente.NovoBanco();
-            var config = Elvanex.Properties.Settings.Default;
-            string endereco = config.Elvanex_br_com_sigiss_elvanex_WebServiceSigISS;
-            config["Elvanex_br_com_sigiss_elvanex_WebServiceSigISS"] = "http://127.0.0.1:9/elvanex/WebServiceSigISS";
             var nfse = new criaNfse { oCertificado = Ambiente.Certificado() };
-            try
-            {
-                nfse.GerarRPS("1");
-            }
-            finally
-            {
-                config["Elvanex_br_com_sigiss_elvanex_WebServiceSigISS"] = endereco;
-            }
+
+            Ambiente.SemServico(Elvanex.Properties.Settings.Default, "Elvanex_br_com_sigiss_elvanex_WebServiceSigISS", () => nfse.GerarRPS("1"));
 
             Assert.NotEqual("", nfse.MsgResult);
         }

@@ -56,18 +56,9 @@ namespace SIEM.Tests
         public void ConectorQueFalhaMostraOErro()
         {
             Ambiente.NovoBanco();
-            var config = Sydavia.Properties.Settings.Default;
-            string endereco = config.Sydavia_IssWeb_Cidade;
-            config["Sydavia_IssWeb_Cidade"] = "http://127.0.0.1:9/sydavia/{0}";
             var nfse = new criaNfse { oCertificado = Ambiente.Certificado() };
-            try
-            {
-                nfse.GerarRPS("1", "8983");
-            }
-            finally
-            {
-                config["Sydavia_IssWeb_Cidade"] = endereco;
-            }
+
+            Ambiente.SemServico(Sydavia.Properties.Settings.Default, "Sydavia_IssWeb_Cidade", () => nfse.GerarRPS("1", "8983"));
 
             Assert.NotEqual("", nfse.MsgResult);
         }

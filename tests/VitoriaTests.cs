@@ -78,20 +78,13 @@ namespace SIEM.Tests
         [Fact]
         public void EnvioECancelamentoSemRespostaDoServicoMostramAFalha()
         {
-            var config = Vitoria.Properties.Settings.Default;
-            string endereco = config.Vitoria_br_gov_es_vitoria_wsnfse_NotaFiscalService;
-            config["Vitoria_br_gov_es_vitoria_wsnfse_NotaFiscalService"] = "http://127.0.0.1:9/vitoria/NotaFiscalService";
             var envio = Nfse();
             var cancelamento = Nfse();
-            try
+            Ambiente.SemServico(Vitoria.Properties.Settings.Default, "Vitoria_br_gov_es_vitoria_wsnfse_NotaFiscalService", () =>
             {
                 envio.GerarRPS("1");
                 cancelamento.CancelarNota("1");
-            }
-            finally
-            {
-                config["Vitoria_br_gov_es_vitoria_wsnfse_NotaFiscalService"] = endereco;
-            }
+            });
 
             Assert.False(string.IsNullOrEmpty(envio.MsgResult));
             Assert.False(Convert.ToBoolean(Nota()["Bloqueado"]));
