@@ -1,4 +1,4 @@
-// Stand-in for the NFS-e web service of Vitória (ES) that 002_Vitoria calls (NotaFiscalService):
+// Stand-in for the NFS-e web service of Vitória (ES) that Vitoria's criaNfse calls (NotaFiscalService):
 // RecepcionarLoteRps receives a signed RPS lot, numbers it with a protocol and keeps it;
 // CancelarNfse receives a signed cancellation request and keeps the cancelled NFS-e numbers, so a
 // second cancellation of the same number is refused. Both answer the ABRASF message as a string.
