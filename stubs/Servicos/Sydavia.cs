@@ -1,4 +1,4 @@
-// Stand-in for the IssWeb NFS-e service of the cities 003_Sydavia sends to (SOAP 1.1
+// Stand-in for the IssWeb NFS-e service of the cities Sydavia sends to (SOAP 1.1
 // document/literal, namespace http://ws.issweb.sydavia.com.br/, one address per city:
 // /sydavia/<city connector>), called by the city connectors (Sydavia.IssWeb.envianota) through
 // IssWebWS.gerarNfse(GerarNfseEnvio, username, password). It checks the user and password and the
