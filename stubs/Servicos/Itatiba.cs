@@ -1,5 +1,5 @@
 // Stand-in for Itatiba's NFD entry web service (WSEntrada, SOAP 1.1 document/literal, namespace
-// http://webservices.sil.com/), called by 005_Itatiba's criaNfse.GerarRPS through
+// http://webservices.sil.com/), called by Itatiba's criaNfse.GerarRPS through
 // WSEntradaService.nfdEntrada(login, senha, cidade, xml). It checks the login, the city code and
 // the signed tbnfd XML (well-formed, the signature inside nfd verifies, the fields an NFD needs),
 // numbers the NFD per issuer (city + municipal registration), keeps it in memory and answers the
