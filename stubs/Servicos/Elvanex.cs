@@ -1,4 +1,4 @@
-// Stand-in for Elvanex's SigISS web service (007_Elvanex, proxy WebServiceSigISS): the SOAP
+// Stand-in for Elvanex's SigISS web service (Elvanex's proxy WebServiceSigISS): the SOAP
 // operation GerarNota, which takes the RPS (tcDescricaoRps) and answers the note it generated
 // (tcRetornoNota) or the list of errors (tcEstruturaDescricaoErros, one DescricaoErro each).
 using System;
