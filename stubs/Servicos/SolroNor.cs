@@ -1,4 +1,4 @@
-// Stand-in for the SolroNor REST API that the "Gerenciador NF-e Ouro" window (008_SolroNor,
+// Stand-in for the SolroNor REST API that the "Gerenciador NF-e Ouro" window (SolroNor,
 // FormListagemDAO) calls. POST /API/solronor takes {"XmlGzipBase64": …}, un-gzips the signed
 // DAO XML, checks it (well-formed DAO, signature over infDAO that verifies, number and parties
 // present, not authorised before) and answers CreatedNfo: PROCESSADO_COM_SUCESSO with an access
