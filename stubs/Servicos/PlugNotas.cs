@@ -1,4 +1,4 @@
-// Stand-in for the PlugNotas REST API (service notes) that 009_PlugNotas's OperacoesNfse calls,
+// Stand-in for the PlugNotas REST API (service notes) that PlugNotas's OperacoesNfse calls,
 // under /plugnotas: POST /nfse, GET /nfse/{id}, POST /nfse/cancelar/{id},
 // GET /nfse/cancelar/status/{protocol}, GET /nfse/pdf/{id}, GET /nfse/xml/{id}. Every call must
 // carry the company's key in x-api-key, the one this program's own configuration holds
