@@ -1,4 +1,4 @@
-// Stand-in for the WebIss NFS-e service of Aracaju (GerarNfse), called by 010_WebIss's
+// Stand-in for the WebIss NFS-e service of Aracaju (GerarNfse), called by WebIss's
 // Aracaju.envianota through its NfseWSService proxy: it checks the header (well-formed) and the
 // signed RPS it is sent (a well-formed GerarNfseEnvio whose signature verifies, with the provider and the values),
 // gives an accepted one the next protocol and keeps it, and answers GerarNfseResposta with
