@@ -139,9 +139,9 @@ namespace SolroNor.Forms
 
         /// <summary>
         /// Looks up the stored access key and queries its status. When the document is found, it
-        /// saves the returned XML and marks the note authorized. caminhoXml is a directory.
+        /// saves the returned XML and marks the note authorized. diretorioXml is a directory.
         /// </summary>
-        private void Consultar(int idNota, string caminhoXml, HttpClient inheritedClient = null)
+        private void Consultar(int idNota, string diretorioXml, HttpClient inheritedClient = null)
         {
             HttpClient client;
             // Isso garante que o client criado aqui será destruido ao fim do processo.
@@ -157,9 +157,9 @@ namespace SolroNor.Forms
 
             try
             {
-                string nota = Conexao.Exec_MAX_String(String.Format("SELECT chaveAcesso FROM faturamento_nfo WHERE Numero = {0}", idNota));
+                string chave = Conexao.Exec_MAX_String(String.Format("SELECT chaveAcesso FROM faturamento_nfo WHERE Numero = {0}", idNota));
 
-                var response = client.GetAsync($"{Properties.Settings.Default.SolroNor_Servico}/API/solronor/{nota}").GetAwaiter().GetResult();
+                var response = client.GetAsync($"{Properties.Settings.Default.SolroNor_Servico}/API/solronor/{chave}").GetAwaiter().GetResult();
                 string result = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
 
                 var nfo = JsonConvert.DeserializeObject<CreatedNfo>(result);
@@ -170,8 +170,8 @@ namespace SolroNor.Forms
                     case "DOCUMENTO_LOCALIZADO":
                         // Example: folder D and key K give the temporary file
                         // D\{idNota}_Consulta.gz and the XML D\K.xml.
-                        string NFoGZipPath = (caminhoXml + String.Format(@"\{0}_Consulta.gz", idNota));
-                        string NFoXmlPath = (caminhoXml + @"\" + nota + ".xml");
+                        string NFoGZipPath = (diretorioXml + String.Format(@"\{0}_Consulta.gz", idNota));
+                        string NFoXmlPath = (diretorioXml + @"\" + chave + ".xml");
 
                         byte[] ret = Convert.FromBase64String(nfo.SolroNorXmlGZip); // CONVERTE O GZIP EM UM ARRAY DE BYTES, PARA GERAR UM ARQUIVO
                         using (FileStream file = File.Create(NFoGZipPath)) //CRIA UM ARQUIVO TEMPORÁRIO DE GZIP
@@ -199,11 +199,11 @@ namespace SolroNor.Forms
                         break;
 
                     case "NENHUM_DOCUMENTO_LOCALIZADO":
-                        mensagem = "NFo não localizada com a chave [" + nota + "]";
+                        mensagem = "NFo não localizada com a chave [" + chave + "]";
                         break;
 
                     case "REJEICAO":
-                        mensagem = "NFo [" + nota + "] rejeitada: " + Environment.NewLine + Environment.NewLine;
+                        mensagem = "NFo [" + chave + "] rejeitada: " + Environment.NewLine + Environment.NewLine;
 
                         if (nfo.Erros.Count > 0)
                             for (int i = 0; i < nfo.Erros.Count; i++)
