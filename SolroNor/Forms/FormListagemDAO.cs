@@ -274,22 +274,22 @@ namespace SolroNor.Forms
                 try
                 {
                     var linha = DataGridView.SelectedRows[0];
-                    var xmlDiretorio = linha.Cells["CaminhoXML"].Value.ToString();
+                    var caminhoXml = linha.Cells["CaminhoXML"].Value.ToString();
 
                     // Only lower-case ".xml" is replaced, at every occurrence in the path. For
                     // example, "nota.xml" becomes "nota-Ass.xml".
-                    string XmlNotaAssinada = xmlDiretorio.Replace(".xml", "-Ass.xml");
+                    string XmlNotaAssinada = caminhoXml.Replace(".xml", "-Ass.xml");
 
                     //DESERILIZA AS INFORMAÇÕES
                     Classes.Xml.DAO nota; 
-                    using (System.IO.Stream reader = new System.IO.FileStream(xmlDiretorio, FileMode.Open))
+                    using (System.IO.Stream reader = new System.IO.FileStream(caminhoXml, FileMode.Open))
                     {
                         XmlSerializer serializador = new XmlSerializer(typeof(Classes.Xml.DAO));
                         nota = (Classes.Xml.DAO)serializador.Deserialize(reader);
                     }
 
                     //ASSINA O XML E SALVA COM O NOME -Ass
-                    Utils.AssinarDocumento(xmlDiretorio, XmlNotaAssinada, "#" + nota.InfDAO.Id);
+                    Utils.AssinarDocumento(caminhoXml, XmlNotaAssinada, "#" + nota.InfDAO.Id);
 
                     //ENVIA A NOTA
                     using (var client = GenerateClient())
@@ -334,7 +334,7 @@ namespace SolroNor.Forms
                                     Conexao.Exec_SQL(String.Format("UPDATE faturamento_nfo SET enviado = true, chaveAcesso = '{0}' WHERE Numero = {1}", (nfo.ChaveAcesso ?? "").Replace("'", "''"), Numero));
                                     // The same client is passed in, so Consultar does not dispose
                                     // it. The using block above owns it.
-                                    Consultar(Numero, Path.GetDirectoryName(xmlDiretorio), client);
+                                    Consultar(Numero, Path.GetDirectoryName(caminhoXml), client);
                                     break;
                                 // Only this status shows the collected alerts and errors.
                                 // PROCESSADO_COM_SUCESSO reports through Consultar, and any other
