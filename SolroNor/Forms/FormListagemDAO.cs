@@ -29,12 +29,12 @@ namespace SolroNor.Forms
         private void BuscarNotas()
         {
             DataGridView.Rows.Clear(); //LIMPA A TABELA DE NOTAS
-            string SqlNomeCliente = "SELECT vendedor.Nome FROM (faturamento_nfo_representante as nfrepresent INNER JOIN Venda_Representante as vendedor ON nfrepresent.ID_Venda_Representante = vendedor.Código) WHERE nfrepresent.ID = faturamento_nfo.vendedor";
-            string SqlNomenDest = "SELECT cliente.Nome FROM (faturamento_nfo_comprador as nfcomprador INNER JOIN Cad_Cliente as cliente ON nfcomprador.ID_cad_cliente = cliente.Código) WHERE nfcomprador.ID = faturamento_nfo.comprador";
+            string SqlNomeVendedor = "SELECT vendedor.Nome FROM (faturamento_nfo_representante as nfrepresent INNER JOIN Venda_Representante as vendedor ON nfrepresent.ID_Venda_Representante = vendedor.Código) WHERE nfrepresent.ID = faturamento_nfo.vendedor";
+            string SqlNomeComprador = "SELECT cliente.Nome FROM (faturamento_nfo_comprador as nfcomprador INNER JOIN Cad_Cliente as cliente ON nfcomprador.ID_cad_cliente = cliente.Código) WHERE nfcomprador.ID = faturamento_nfo.comprador";
             // Quotes in the filter are doubled to stay inside the SQL string literal. An empty
             // filter gives LIKE '%%'. DateValue drops the time, so notes issued on the final day
             // are included. The same text is matched against both Vendedor and Comprador.
-            string sql = "SELECT Numero, dh_emissao, dh_competencia, (" + SqlNomeCliente + ") as Vendedor, (" + SqlNomenDest + ") as Comprador, caminhoXML, autorizado, enviado, chaveAcesso FROM faturamento_nfo " + string.Format("WHERE (DateValue(dh_emissao) BETWEEN #{0:MM/dd/yyyy}# AND #{1:MM/dd/yyyy}#) AND (Vendedor LIKE '%{2}%' OR Comprador LIKE '%{3}%');", DataInicial.Value, DataFinal.Value, TboxFiltro.Text.Replace("'", "''"), TboxFiltro.Text.Replace("'", "''"));
+            string sql = "SELECT Numero, dh_emissao, dh_competencia, (" + SqlNomeVendedor + ") as Vendedor, (" + SqlNomeComprador + ") as Comprador, caminhoXML, autorizado, enviado, chaveAcesso FROM faturamento_nfo " + string.Format("WHERE (DateValue(dh_emissao) BETWEEN #{0:MM/dd/yyyy}# AND #{1:MM/dd/yyyy}#) AND (Vendedor LIKE '%{2}%' OR Comprador LIKE '%{3}%');", DataInicial.Value, DataFinal.Value, TboxFiltro.Text.Replace("'", "''"), TboxFiltro.Text.Replace("'", "''"));
             
             DataSet DS = Conexao.Get_DS(sql);
             //ATRIBUI TODAS AS NOTAS AO DATAGRIDVIEW
