@@ -424,7 +424,7 @@ namespace SolroNor.Forms
             if (folderBrowser.ShowDialog() == DialogResult.OK)
             {
                 // Explorer opens only when something was exported.
-                bool fieDialogOpen = false;
+                bool abrirPasta = false;
                 if (CkboxExportaPeriodo.Checked)
                 {
                     List<string> caminhos = new List<string>();
@@ -435,19 +435,19 @@ namespace SolroNor.Forms
                         caminhos.Add(linha.Cells["CaminhoXML"].Value.ToString());
                     }
                     ExportaXML(caminhos.ToArray(), folderBrowser.SelectedPath);
-                    fieDialogOpen = true;
+                    abrirPasta = true;
                 }
                 else
                 {
                     if (DataGridView.SelectedRows.Count == 1 && DataGridView.SelectedRows[0].Index != -1)
                     {
                         ExportaXML(DataGridView.SelectedRows[0].Cells["CaminhoXML"].Value.ToString(), folderBrowser.SelectedPath);
-                        fieDialogOpen = true;
+                        abrirPasta = true;
                     }
                     else MessageBox.Show("Selecione uma nota para exportar!", "Aviso", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
 
-                if(fieDialogOpen)
+                if(abrirPasta)
                 {
                     Process.Start("explorer.exe", folderBrowser.SelectedPath);
                 }
