@@ -400,8 +400,8 @@ namespace SolroNor.Forms
             if (CkboxExportaPeriodo.Checked)
             {
                 // One browser tab per listed row, including rows with no access key yet.
-                var perguntarExpr = MessageBox.Show("O gerenciador foi configurado para consultar o PDF de todas as notas do período." + "\n\n" + "Essa operação abrirá várias guias em seu navegador, podendo causar lentidão." + "\n\n" + "Deseja continuar?", "Aviso", MessageBoxButtons.YesNo, MessageBoxIcon.Information);
-                if (perguntarExpr == DialogResult.Yes)
+                var resposta = MessageBox.Show("O gerenciador foi configurado para consultar o PDF de todas as notas do período." + "\n\n" + "Essa operação abrirá várias guias em seu navegador, podendo causar lentidão." + "\n\n" + "Deseja continuar?", "Aviso", MessageBoxButtons.YesNo, MessageBoxIcon.Information);
+                if (resposta == DialogResult.Yes)
                     foreach (DataGridViewRow linha in DataGridView.Rows)
                     {
                         Process.Start(string.Format("{0}/consultapublica?chave={1}", Properties.Settings.Default.SolroNor_Servico, linha.Cells["ChaveAcesso"].Value));
