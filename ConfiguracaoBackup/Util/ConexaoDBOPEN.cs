@@ -12,41 +12,41 @@ namespace ConfiguracaoBackup.Util
         public ConexaoDBOPEN(TipoDB Tipo, string dir)
         {
             string Retorno = "";
-            string DIR = "";
+            string arquivo = "";
 
             switch (Tipo)
             {
-                case TipoDB.Local: DIR = dir + "\\DBLocal.ini"; break;
-                case TipoDB.Rede: DIR = dir + "\\DBRede.ini"; break;
-                case TipoDB.SIEM: DIR = dir + "\\DBSiem.ini"; break;
-                case TipoDB.PDV1: DIR = dir + "\\DBPdv1.ini"; break;
-                case TipoDB.PDV2: DIR = dir + "\\DBPdv2.ini"; break;
-                case TipoDB.PDV3: DIR = dir + "\\DBPdv3.ini"; break;
-                case TipoDB.PDV4: DIR = dir + "\\DBPdv4.ini"; break;
-                case TipoDB.PDV5: DIR = dir + "\\DBPdv5.ini"; break;
-                case TipoDB.PDV6: DIR = dir + "\\DBPdv6.ini"; break;
-                case TipoDB.PDV7: DIR = dir + "\\DBPdv7.ini"; break;
-                case TipoDB.PDV8: DIR = dir + "\\DBPdv8.ini"; break;
-                case TipoDB.PDV9: DIR = dir + "\\DBPdv9.ini"; break;
-                case TipoDB.PDV10: DIR = dir + "\\DBPdv10.ini"; break;
-                case TipoDB.mySQL: DIR = dir + "\\DBMySQL.ini"; break;
-                case TipoDB.Firebird: DIR = dir + "\\DBFirebird.ini"; break;
+                case TipoDB.Local: arquivo = dir + "\\DBLocal.ini"; break;
+                case TipoDB.Rede: arquivo = dir + "\\DBRede.ini"; break;
+                case TipoDB.SIEM: arquivo = dir + "\\DBSiem.ini"; break;
+                case TipoDB.PDV1: arquivo = dir + "\\DBPdv1.ini"; break;
+                case TipoDB.PDV2: arquivo = dir + "\\DBPdv2.ini"; break;
+                case TipoDB.PDV3: arquivo = dir + "\\DBPdv3.ini"; break;
+                case TipoDB.PDV4: arquivo = dir + "\\DBPdv4.ini"; break;
+                case TipoDB.PDV5: arquivo = dir + "\\DBPdv5.ini"; break;
+                case TipoDB.PDV6: arquivo = dir + "\\DBPdv6.ini"; break;
+                case TipoDB.PDV7: arquivo = dir + "\\DBPdv7.ini"; break;
+                case TipoDB.PDV8: arquivo = dir + "\\DBPdv8.ini"; break;
+                case TipoDB.PDV9: arquivo = dir + "\\DBPdv9.ini"; break;
+                case TipoDB.PDV10: arquivo = dir + "\\DBPdv10.ini"; break;
+                case TipoDB.mySQL: arquivo = dir + "\\DBMySQL.ini"; break;
+                case TipoDB.Firebird: arquivo = dir + "\\DBFirebird.ini"; break;
             }
 
             // A missing settings file opens the server dialog first, which receives the file path
             // and type.
-            if (!File.Exists(DIR))
+            if (!File.Exists(arquivo))
             {
-                var frm = new Servidor(DIR, Tipo);
+                var frm = new Servidor(arquivo, Tipo);
                 frm.ShowDialog();
                 frm.Dispose();
             }
 
             // A dialog closed without saving leaves no file: strConexao stays as the base class set it.
-            if (!File.Exists(DIR))
+            if (!File.Exists(arquivo))
                 return;
 
-            var objReader = new StreamReader(DIR);
+            var objReader = new StreamReader(arquivo);
 
             try
             {
