@@ -79,9 +79,9 @@ namespace WebIss
 						streamWriter.Close();
 					}
 				}
-				catch (Exception ex2)
+				catch (Exception ex)
 				{
-					mensagemErro = ex2.Message;
+					mensagemErro = ex.Message;
 				}
 				// A reply that fails or is not a GerarNfseResposta keeps the "Erro" placeholder,
 				// so this test fails; a match at index 0 also fails the test.
@@ -131,9 +131,9 @@ namespace WebIss
 					MsgResult = "WebService indisponível no momento. Aguarde alguns minutos e tente novamente!";
 				}
 			}
-			catch (Exception ex3)
+			catch (Exception ex)
 			{
-				mensagemErro = ex3.Message;
+				mensagemErro = ex.Message;
 			}
 			finally
 			{
