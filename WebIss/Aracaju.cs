@@ -152,12 +152,10 @@ namespace WebIss
 			XmlSerializer xmlSerializer = new XmlSerializer(obj.GetType());
 			XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, new UTF8Encoding(encoderShouldEmitUTF8Identifier: false));
 			xmlSerializer.Serialize(xmlTextWriter, obj, xmlSerializerNamespaces);
-			memoryStream = (MemoryStream)xmlTextWriter.BaseStream;
 			byte[] bytes = memoryStream.ToArray();
 			// The writer emitted no byte-order mark, so the decoded string starts directly with
 			// the XML.
-			UTF8Encoding uTF8Encoding = new UTF8Encoding();
-			return uTF8Encoding.GetString(bytes);
+			return new UTF8Encoding().GetString(bytes);
 		}
 	}
 }
