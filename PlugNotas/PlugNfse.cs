@@ -184,7 +184,7 @@ namespace PlugNotas
                 iss.retido = iss.valorRetido > 0 ? true : false;
 
                 // A stored 0 means "not filled in". Taxation type then defaults to 6 and
-                // exigibility to 1. Line 225 still switches on the raw column, so these defaults
+                // exigibility to 1. The incidence switch below reads the raw column, so these defaults
                 // do not affect the incidence city.
                 iss.tipoTributacao = iss.tipoTributacao == 0 ? 6 : iss.tipoTributacao;
                 iss.exigibilidade = iss.exigibilidade == 0 ? 1 : iss.exigibilidade;
@@ -276,8 +276,8 @@ namespace PlugNotas
                     responsavelRetencao = iss.retido ? drItens["ResponsavelRetencao"].ToString() : null
                 };
 
-                // In the national environment, codigoTributacao is nulled. The "" check on line
-                // 297 does not catch null, so the field is then left out of the JSON entirely.
+                // In the national environment, codigoTributacao is nulled. The "" check further
+                // down does not catch null, so the field is then left out of the JSON entirely.
                 if (isAmbienteNacional)
                 {
                     serv.codigoTributacao = null;
