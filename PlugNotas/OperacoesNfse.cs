@@ -331,11 +331,11 @@ namespace PlugNotas
 
                 if (resultadosEnvio.StatusCode == System.Net.HttpStatusCode.OK)
                 {
-                    RetornoCancelar nfseConsultada = JsonConvert.DeserializeObject<RetornoCancelar>((stringResposta), configs);
+                    RetornoCancelar nfseCancelada = JsonConvert.DeserializeObject<RetornoCancelar>((stringResposta), configs);
 
-                    retorno = "--- CANCELAR NFSE --- " + "\n Mensagem: " + nfseConsultada.message + "\n Protocolo: " + nfseConsultada.data.protocol;
+                    retorno = "--- CANCELAR NFSE --- " + "\n Mensagem: " + nfseCancelada.message + "\n Protocolo: " + nfseCancelada.data.protocol;
 
-                    StrSelecao = $"UPDATE Faturamento_Servico_Nota SET Faturamento_Servico_Nota.cancellationProtocol = '{EscapaSql(nfseConsultada.data.protocol)}', Faturamento_Servico_Nota.Autorizado = 0 WHERE (((Faturamento_Servico_Nota.Codigo)={numNfse}))";
+                    StrSelecao = $"UPDATE Faturamento_Servico_Nota SET Faturamento_Servico_Nota.cancellationProtocol = '{EscapaSql(nfseCancelada.data.protocol)}', Faturamento_Servico_Nota.Autorizado = 0 WHERE (((Faturamento_Servico_Nota.Codigo)={numNfse}))";
                     ConexaoDB.Exec_SQL(StrSelecao);
                 }
                 else
