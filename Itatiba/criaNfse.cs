@@ -74,7 +74,7 @@ namespace Itatiba
                 StrSelecao = "SELECT IBGE FROM Cad_Cidade WHERE Cad_Cidade.Código=" + oPrestador.CodigoMunicipioSiem.ToString() + ";";
                 try
                 {
-                    oPrestador.CodigoMunicipioIbge = (Int32)ConexaoDB.Exec_MAX_Int(StrSelecao);
+                    oPrestador.CodigoMunicipioIbge = ConexaoDB.Exec_MAX_Int(StrSelecao);
                 }
                 catch
                 {
@@ -99,7 +99,7 @@ namespace Itatiba
                 string ClienteNFSe = TabSimples.Rows[0][6].ToString();
 
                 //Pegar Cliente do documento
-                StrSelecao = "SELECT * FROM Cad_Cliente WHERE Cad_Cliente.Código=" + ClienteNFSe.ToString() + ";";
+                StrSelecao = "SELECT * FROM Cad_Cliente WHERE Cad_Cliente.Código=" + ClienteNFSe + ";";
                 TabSimples = ConexaoDB.Get_DS(StrSelecao).Tables[0];
 
                 if (TabSimples != null)
@@ -301,10 +301,10 @@ namespace Itatiba
                             System.IO.File.WriteAllText(file_name , XML);
                         }
 
-                        CaminhoXMLSave = System.IO.Path.Combine(CaminhoXML, @"NFse" + nNFSE.ToString() + @"rps.xml");
-                        CaminhoXMLSaveAssinada = System.IO.Path.Combine(CaminhoXML, @"NFse-" + nNFSE.ToString() + @"rpsAss.xml");
-                        CaminhoXMLSaveEnvio = System.IO.Path.Combine(CaminhoXML, @"NFse-" + nNFSE.ToString() + @"envLote.xml");
-                        CaminhoXMLSaveRetorno = System.IO.Path.Combine(CaminhoXML, @"NFse-" + nNFSE.ToString() + @"retLote.xml");
+                        CaminhoXMLSave = System.IO.Path.Combine(CaminhoXML, @"NFse" + nNFSE + @"rps.xml");
+                        CaminhoXMLSaveAssinada = System.IO.Path.Combine(CaminhoXML, @"NFse-" + nNFSE + @"rpsAss.xml");
+                        CaminhoXMLSaveEnvio = System.IO.Path.Combine(CaminhoXML, @"NFse-" + nNFSE + @"envLote.xml");
+                        CaminhoXMLSaveRetorno = System.IO.Path.Combine(CaminhoXML, @"NFse-" + nNFSE + @"retLote.xml");
 
                         string CaminhoArquivoXML = @file_name;
 
@@ -335,7 +335,7 @@ namespace Itatiba
 
                         //Converte a Tag Para String / XmlDocument
                         string Xmltext;
-                        Xmltext = Nodes1[0].OuterXml.ToString();
+                        Xmltext = Nodes1[0].OuterXml;
                         XmlDocument TagXml;
                         TagXml = new XmlDocument();
                         TagXml.PreserveWhitespace = true;
