@@ -306,11 +306,7 @@ namespace Itatiba
                         CaminhoXMLSaveEnvio = System.IO.Path.Combine(CaminhoXML, @"NFse-" + nNFSE + @"envLote.xml");
                         CaminhoXMLSaveRetorno = System.IO.Path.Combine(CaminhoXML, @"NFse-" + nNFSE + @"retLote.xml");
 
-                        string CaminhoArquivoXML = @file_name;
-
-                        CaminhoXMLSave = CaminhoArquivoXML;
-                       
-                        CaminhoXMLSave = CaminhoArquivoXML;
+                        CaminhoXMLSave = file_name;
                         if(!File.Exists(CaminhoXMLSave))
                         {
                             return;
