@@ -74,7 +74,7 @@ namespace Vitoria
                 StrSelecao = "SELECT IBGE FROM Cad_Cidade WHERE Cad_Cidade.Código=" + Prestador.CodigoMunicipioSiem.ToString() + ";";
                 try
                 {
-                    Prestador.CodigoMunicipioIbge = (int)ConexaoDB.Exec_MAX_Int(StrSelecao);
+                    Prestador.CodigoMunicipioIbge = ConexaoDB.Exec_MAX_Int(StrSelecao);
                 }
                 catch { }
 
@@ -93,10 +93,10 @@ namespace Vitoria
                 catch { }
 
             // Cliente
-            StrSelecao = "SELECT * FROM Faturamento_Servico_Nota WHERE Faturamento_Servico_Nota.Codigo=" + nNFSE.ToString() + ";";
+            StrSelecao = "SELECT * FROM Faturamento_Servico_Nota WHERE Faturamento_Servico_Nota.Codigo=" + nNFSE + ";";
             TabSimples = ConexaoDB.Get_DS(StrSelecao).Tables[0];
             string Cliente = TabSimples.Rows[0][6].ToString();
-            StrSelecao = "SELECT * FROM Cad_Cliente WHERE Cad_Cliente.Código=" + Cliente.ToString() + ";";
+            StrSelecao = "SELECT * FROM Cad_Cliente WHERE Cad_Cliente.Código=" + Cliente + ";";
             TabSimples = ConexaoDB.Get_DS(StrSelecao).Tables[0];
 
             if (TabSimples != null)
@@ -145,7 +145,7 @@ namespace Vitoria
                 Tomador.Email = removeEspecial(TabSimples.Rows[0][36].ToString());
 
                 // RPS
-                StrSelecao = "SELECT * FROM Faturamento_Servico_Nota WHERE Faturamento_Servico_Nota.Codigo=" + nNFSE.ToString() + ";";
+                StrSelecao = "SELECT * FROM Faturamento_Servico_Nota WHERE Faturamento_Servico_Nota.Codigo=" + nNFSE + ";";
                 TabSimples = ConexaoDB.Get_DS(StrSelecao).Tables[0];
 
                 DataTable TabItens = null;
@@ -215,7 +215,7 @@ namespace Vitoria
 
                     // Quotes are doubled so a service code containing an apostrophe stays inside
                     // the SQL literal.
-                    StrSelecao = "SELECT FATURAMENTO_TIPO_ISS.CODIGO FROM FATURAMENTO_TIPO_ISS WHERE (((FATURAMENTO_TIPO_ISS.MUN)='" + dados.ItemListaServico.ToString().Replace("'", "''") + "'))";
+                    StrSelecao = "SELECT FATURAMENTO_TIPO_ISS.CODIGO FROM FATURAMENTO_TIPO_ISS WHERE (((FATURAMENTO_TIPO_ISS.MUN)='" + dados.ItemListaServico.Replace("'", "''") + "'))";
                     try
                     {
                         IdIss = ConexaoDB.Exec_MAX_String(StrSelecao);
@@ -272,7 +272,7 @@ namespace Vitoria
                     // Dots are removed here, so "14.01" is sent as "1401".
                     // CodigoTributacaoMunicipio on the next line keeps the code as stored.
                     xmlStr = xmlStr + "<ItemListaServico>" + dados.ItemListaServico.Replace(".", "") + "</ItemListaServico>";
-                    xmlStr += ("<CodigoTributacaoMunicipio>" + dados.ItemListaServico.ToString() + "</CodigoTributacaoMunicipio>").Trim();
+                    xmlStr += ("<CodigoTributacaoMunicipio>" + dados.ItemListaServico + "</CodigoTributacaoMunicipio>").Trim();
                     xmlStr += ("<Discriminacao>" + SecurityElement.Escape(dados.Discriminacao) + "</Discriminacao>").Trim();
                     xmlStr += ("<CodigoMunicipio>" + Tomador.CodigoMunicipioIbge.ToString() + "</CodigoMunicipio>").Trim();
                     xmlStr = xmlStr + "<ExigibilidadeISS>" + Exigibilidade + "</ExigibilidadeISS>";
@@ -682,7 +682,7 @@ namespace Vitoria
                 StrSelecao = "SELECT IBGE FROM Cad_Cidade WHERE Cad_Cidade.Código=" + Prestador.CodigoMunicipioSiem.ToString() + ";";
                 try
                 {
-                    Prestador.CodigoMunicipioIbge = (int)ConexaoDB.Exec_MAX_Int(StrSelecao);
+                    Prestador.CodigoMunicipioIbge = ConexaoDB.Exec_MAX_Int(StrSelecao);
                 }
                 catch { }
             }
