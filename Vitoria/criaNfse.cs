@@ -422,8 +422,7 @@ namespace Vitoria
                         try
                         {
                             // Processar RPS
-                                string XMLenv = GetXML(xmlDoc);
-                                _resultado = wsnotasfiscais.RecepcionarLoteRps(XMLenv);
+                                _resultado = wsnotasfiscais.RecepcionarLoteRps(GetXML(xmlDoc));
                         
                         }
 
@@ -457,7 +456,6 @@ namespace Vitoria
                             XmlTextReader textReader = new XmlTextReader(nomeXmlRetLote);
                             textReader.XmlResolver = null;
                             string element = textReader.Name;
-                            string Mensagem = "";
 
                             // The reader remembers the last element name and interprets text nodes
                             // under it. Text under Protocolo is taken as the protocol, and text
@@ -487,10 +485,9 @@ namespace Vitoria
 
                                         if (element == "Mensagem")
                                         {
-                                            Mensagem = textReader.Value;
                                             // When several Mensagem elements appear, the last one
                                             // read is the one that remains in MsgResult.
-                                            MsgResult = Mensagem;
+                                            MsgResult = textReader.Value;
                                         }
 
                                         break;
@@ -744,8 +741,7 @@ namespace Vitoria
                 try
                 {
                     // Cancelmento da NFSe
-                        string XMLenv = GetXML(xmlDoc);
-                        _resultado = wsnotasfiscais.CancelarNfse(XMLenv);
+                        _resultado = wsnotasfiscais.CancelarNfse(GetXML(xmlDoc));
                     
                 }
 
@@ -798,10 +794,9 @@ namespace Vitoria
                     case XmlNodeType.Text:
                         if (element == "Sucesso")
                         {
-                            string _Sucesso = textReader.Value;
                             // Only the exact lowercase text "true" marks the invoice as cancelled.
                             // Any other value leaves the row unchanged.
-                            if (string.Compare(_Sucesso, "true") == 0)
+                            if (string.Compare(textReader.Value, "true") == 0)
                             {
                                 // Sets the cancelled flag and Situacao 02 on the row identified by
                                 // the validated code.
@@ -816,9 +811,8 @@ namespace Vitoria
 
                         if (element == "Mensagem")
                         {
-                            string Mensagem = textReader.Value;
                             // The last Mensagem element read is the one left in MsgResult.
-                            MsgResult = Mensagem;
+                            MsgResult = textReader.Value;
                         }
 
                         break;
