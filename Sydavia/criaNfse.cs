@@ -85,7 +85,7 @@ namespace Sydavia
                 {
                     // If the lookup fails, the exception is swallowed and CodigoMunicipioIbge
                     // keeps its default value, which then goes into the XML unchanged.
-                    cabec.CodigoMunicipioIbge = (int)ConexaoDB.Exec_MAX_Int(StrSelecao);
+                    cabec.CodigoMunicipioIbge = ConexaoDB.Exec_MAX_Int(StrSelecao);
                 }
                 catch
                 {
@@ -462,7 +462,7 @@ namespace Sydavia
                         XmlNodeList nodeList = xmldoc.GetElementsByTagName("InfDeclaracaoPrestacaoServico");
                         // Only InfDeclaracaoPrestacaoServico is copied into its own document for
                         // signing, so the digest covers that element alone.
-                        string nodeString = nodeList[0].OuterXml.ToString();
+                        string nodeString = nodeList[0].OuterXml;
                         XmlDocument doc = new XmlDocument();
                         doc.PreserveWhitespace = true;
                         doc.LoadXml(nodeString);
@@ -943,7 +943,7 @@ namespace Sydavia
 
                 try
                 {
-                    cabec.CodigoMunicipioIbge = (int)ConexaoDB.Exec_MAX_Int(StrSelecao);
+                    cabec.CodigoMunicipioIbge = ConexaoDB.Exec_MAX_Int(StrSelecao);
                 }
                 catch
                 {
@@ -1031,7 +1031,7 @@ namespace Sydavia
             XmlNodeList nodeList = xmldoc.GetElementsByTagName("InfPedidoCancelamento");
             // Only InfPedidoCancelamento is signed, in an isolated copy whose Id must match the
             // reference Uri.
-            string nodeString = nodeList[0].OuterXml.ToString();
+            string nodeString = nodeList[0].OuterXml;
             XmlDocument doc = new XmlDocument();
             doc.PreserveWhitespace = true;
             doc.LoadXml(nodeString);
