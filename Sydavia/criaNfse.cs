@@ -52,9 +52,7 @@ namespace Sydavia
             string endXML = "";
             string arquivoRPS = "";
             string assina = "";
-            string enviolote = "";
             string retlote = "";
-            DateTime startDate = DateTime.Now;
 
             PrestadorSiem cabec = new PrestadorSiem();
 
@@ -412,7 +410,6 @@ namespace Sydavia
 
                         arquivoRPS = System.IO.Path.Combine(endXML, "NFSe-" + (dados.Numero) + "rps.xml");
                         assina = System.IO.Path.Combine(endXML, "NFSe-" + (dados.Numero) + "rpsAss.xml");
-                        enviolote = System.IO.Path.Combine(endXML, "NFSe-" + dados.Numero + "envLote.xml");
                         retlote = System.IO.Path.Combine(endXML, "NFSe-" + dados.Numero + "retLote.xml");
                         
                         // The retLote path is stored on the billing record before anything is
@@ -924,7 +921,6 @@ namespace Sydavia
             }
             catch { }
             string msgErro = "";
-            string arquivoRPS = "";
             string nfse = "";
             string num = "";
 
@@ -1007,7 +1003,6 @@ namespace Sydavia
             }
 
 
-            string End = endXML + "\\NFSe-" + nNFSE + ".xml";
             string assinarXM = System.IO.Path.Combine(endXML, "NFSe-" + nNFSE + "rpsCanAss.xml");
             XmlDocument xmldoc = new XmlDocument();
             xmldoc.LoadXml(UTF8);
