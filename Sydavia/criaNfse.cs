@@ -560,8 +560,8 @@ namespace Sydavia
                             }
                             else if (Cidade == "8572")//TalraVia
                             {
-                                TalraVia af = new TalraVia();
-                                MsgResult = af.envianota(assina, aliquota_Cnae, Aliquota_Espv, nNFSE, oCertificado);
+                                TalraVia tv = new TalraVia();
+                                MsgResult = tv.envianota(assina, aliquota_Cnae, Aliquota_Espv, nNFSE, oCertificado);
                             }
                             else if (Cidade == "8575")//Alvinlandia
                             {
@@ -630,13 +630,13 @@ namespace Sydavia
                             }
                             else if (Cidade == "8854")//Obravio       
                             {
-                                Obravio gua = new Obravio();
-                                MsgResult = gua.envianota(assina, aliquota_Cnae, Aliquota_Espv, nNFSE, oCertificado);
+                                Obravio ob = new Obravio();
+                                MsgResult = ob.envianota(assina, aliquota_Cnae, Aliquota_Espv, nNFSE, oCertificado);
                             }
                             else if (Cidade == "8859")//Guara       
                             {
-                                Guara wa = new Guara();
-                                MsgResult = wa.envianota(assina, aliquota_Cnae, Aliquota_Espv, nNFSE, oCertificado);
+                                Guara gua = new Guara();
+                                MsgResult = gua.envianota(assina, aliquota_Cnae, Aliquota_Espv, nNFSE, oCertificado);
                             }
                             else if (Cidade == "8884")//Ibate       
                             {
@@ -675,8 +675,8 @@ namespace Sydavia
                             }
                             else if (Cidade == "9070")//FenteLin       
                             {
-                                FenteLin ma = new FenteLin();
-                                MsgResult = ma.envianota(assina, aliquota_Cnae, Aliquota_Espv, nNFSE, oCertificado);
+                                FenteLin fl = new FenteLin();
+                                MsgResult = fl.envianota(assina, aliquota_Cnae, Aliquota_Espv, nNFSE, oCertificado);
                             }
                             else if (Cidade == "9079")//Morungaba       
                             {
@@ -735,8 +735,8 @@ namespace Sydavia
                             }
                             else if (Cidade == "9247")//DranoZa       
                             {
-                                DranoZa rc = new DranoZa();
-                                MsgResult = rc.envianota(assina, aliquota_Cnae, Aliquota_Espv, nNFSE, oCertificado);
+                                DranoZa dz = new DranoZa();
+                                MsgResult = dz.envianota(assina, aliquota_Cnae, Aliquota_Espv, nNFSE, oCertificado);
                             }
                             else if (Cidade == "9272")//Sabino       
                             {
@@ -755,8 +755,8 @@ namespace Sydavia
                             }
                             else if (Cidade == "9280")//SaltodePirapora       
                             {
-                                SaltodePirapora so = new SaltodePirapora();
-                                MsgResult = so.envianota(assina, aliquota_Cnae, Aliquota_Espv, nNFSE, oCertificado);
+                                SaltodePirapora sdp = new SaltodePirapora();
+                                MsgResult = sdp.envianota(assina, aliquota_Cnae, Aliquota_Espv, nNFSE, oCertificado);
                             }
                             else if (Cidade == "9290")//StaCruzConceicao       
                             {
@@ -770,8 +770,8 @@ namespace Sydavia
                             }
                             else if (Cidade == "9346")//BelleTix       
                             {
-                                BelleTix sj = new BelleTix();
-                                MsgResult = sj.envianota(assina, aliquota_Cnae, Aliquota_Espv, nNFSE, oCertificado);
+                                BelleTix bt = new BelleTix();
+                                MsgResult = bt.envianota(assina, aliquota_Cnae, Aliquota_Espv, nNFSE, oCertificado);
                             }
                             else if (Cidade == "9378")//SerraAzul       
                             {
