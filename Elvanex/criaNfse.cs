@@ -103,7 +103,7 @@ namespace Elvanex
                 // is sent as MunicipioPrestacaoServico.
                 try
                 {
-                    prest.CodigoMunicipioIbge = (int)ConexaoDB.Exec_MAX_Int(StrSelecao);
+                    prest.CodigoMunicipioIbge = ConexaoDB.Exec_MAX_Int(StrSelecao);
                 }
                 catch { }
 
@@ -129,7 +129,7 @@ namespace Elvanex
                 // note code does not exist.
                 ID_cid_tom = TabSimples.Rows[0][6].ToString();
 
-                StrSelecao = "SELECT * FROM Cad_Cliente WHERE Cad_Cliente.Código=" + ID_cid_tom.ToString() + ";";
+                StrSelecao = "SELECT * FROM Cad_Cliente WHERE Cad_Cliente.Código=" + ID_cid_tom + ";";
                 TabSimples = ConexaoDB.Get_DS(StrSelecao).Tables[0];
                 // Get_DS(...).Tables[0] is dereferenced on the line above, so a null table would
                 // already have thrown. The customer row itself is still indexed without a
@@ -243,7 +243,7 @@ namespace Elvanex
                         // 2. So 0 becomes 2 and 1 stays 1, but 10 would become 12.
                         long lIncentivador = Convert.ToInt64(ConexaoDB.Exec_MAX_Int("SELECT CD_CONFIG_DEFINE.RESULTADO FROM CD_CONFIG_DEFINE WHERE (((CD_CONFIG_DEFINE.CAMPO)=225))").ToString().Replace("0", "2"));
                         string strSQLCodServico = "";
-                        StrSelecao = "SELECT FATURAMENTO_TIPO_ISS.CODIGO FROM FATURAMENTO_TIPO_ISS WHERE (((FATURAMENTO_TIPO_ISS.MUN)='" + dados.ItemListaServico.ToString().Replace("'", "''") + "'))";
+                        StrSelecao = "SELECT FATURAMENTO_TIPO_ISS.CODIGO FROM FATURAMENTO_TIPO_ISS WHERE (((FATURAMENTO_TIPO_ISS.MUN)='" + dados.ItemListaServico.Replace("'", "''") + "'))";
                         try
                         {
                             strSQLCodServico = ConexaoDB.Exec_MAX_String(StrSelecao);
@@ -1034,7 +1034,7 @@ namespace Elvanex
                 StrSelecao = "SELECT IBGE FROM Cad_Cidade WHERE Cad_Cidade.Código=" + prest.CodigoMunicipioSiem.ToString() + ";";
                 try
                 {
-                    prest.CodigoMunicipioIbge = (int)ConexaoDB.Exec_MAX_Int(StrSelecao);
+                    prest.CodigoMunicipioIbge = ConexaoDB.Exec_MAX_Int(StrSelecao);
                 }
                 catch { }
             }
