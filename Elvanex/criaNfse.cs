@@ -76,7 +76,7 @@ namespace Elvanex
             string _erro = "";
             string _nomearq1 = "", _nomearq2 = "", _nomearq3 = "", _nomearq4 = "";
             string strNRec, StrErro;
-            string ID_cid_tom;
+            string codigoTomador;
             DateTime CurrentYear = DateTime.Now;
 
             PrestadorSiem prest = new PrestadorSiem();
@@ -127,9 +127,9 @@ namespace Elvanex
                 TabSimples = ConexaoDB.Get_DS(StrSelecao).Tables[0];
                 // Column 6 of the note row is taken as the customer key. Rows[0] throws if the
                 // note code does not exist.
-                ID_cid_tom = TabSimples.Rows[0][6].ToString();
+                codigoTomador = TabSimples.Rows[0][6].ToString();
 
-                StrSelecao = "SELECT * FROM Cad_Cliente WHERE Cad_Cliente.Código=" + ID_cid_tom + ";";
+                StrSelecao = "SELECT * FROM Cad_Cliente WHERE Cad_Cliente.Código=" + codigoTomador + ";";
                 TabSimples = ConexaoDB.Get_DS(StrSelecao).Tables[0];
                 // Get_DS(...).Tables[0] is dereferenced on the line above, so a null table would
                 // already have thrown. The customer row itself is still indexed without a
