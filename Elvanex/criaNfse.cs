@@ -74,10 +74,9 @@ namespace Elvanex
             long codigoNota = long.Parse(nNFSE);
 
             string _erro = "";
-            string _nomearq1 = "", _nomearq2 = "", _nomearq3 = "", _nomearq4 = "";
+            string _nomearq1 = "", _nomearq2 = "", _nomearq4 = "";
             string strNRec, StrErro;
             string codigoTomador;
-            DateTime CurrentYear = DateTime.Now;
 
             PrestadorSiem prest = new PrestadorSiem();
 
@@ -373,7 +372,6 @@ namespace Elvanex
 
                         _nomearq1 = Path.Combine(NfseFolderPath, "NFSe-" + dados.Numero + "rps.xml");
                         _nomearq2 = Path.Combine(NfseFolderPath, "NFSe-" + dados.Numero + "rpsAss.xml");
-                        _nomearq3 = Path.Combine(NfseFolderPath, "NFSe-" + dados.Numero + "envLote.xml");
                         _nomearq4 = Path.Combine(NfseFolderPath, "NFSe-" + dados.Numero + "retLote.xml");
 
                         // The stored path is the retLote file name, even though this method only
@@ -446,7 +444,6 @@ namespace Elvanex
                         rps.rps_mes = dados.DataEmissao.Month;
                         rps.rps_ano = dados.DataEmissao.Year;
 
-                        tcRetornoNota ret;
                         tcEstruturaDescricaoErros[] errors;
 
                         WebServiceSigISS serv = new WebServiceSigISS();
@@ -458,7 +455,7 @@ namespace Elvanex
                             try
                             {
                                 strNRec = GetXML(xmlDoc);
-                                ret = serv.GerarNota(rps, out errors);
+                                serv.GerarNota(rps, out errors);
                                 // A refused RPS comes back with its errors; the first one is the
                                 // result. An accepted one has none.
                                 if (errors != null && errors.Length > 0)
@@ -485,8 +482,6 @@ namespace Elvanex
                             {
                                 StrErro = ex.Message;
                             }
-                            bool schemaValido = false;
-
                         }
                         catch (Exception ex)
                         {
@@ -705,7 +700,7 @@ namespace Elvanex
 
             long codigoNota = long.Parse(nNFSE);
 
-            string _nomearq1 = "", _nomearq2 = "", _nomearq3 = "", _nomearq4 = "", _nomearq5 = "";
+            string _nomearq2 = "", _nomearq3 = "", _nomearq4 = "", _nomearq5 = "";
 
             // Fixed 10 second wait before the status query. It blocks the calling thread the whole
             // time.
@@ -766,8 +761,6 @@ namespace Elvanex
                 try
                 {
                     string strNRec = GetXML(xmlDoc);
-
-                    string strCabec = "<ns2:cabecalho versao=\"3\" xmlns:ns2=\"http://www.ginfes.com.br/cabecalho_v03.xsd\"><versaoDados>3</versaoDados></ns2:cabecalho>";
 
                     _erro = "";
                 }
@@ -857,7 +850,6 @@ namespace Elvanex
                 try
                 {
                     string strNRec = GetXML(xmlDoc);
-                    string strCabec = "<ns2:cabecalho versao=\"3\" xmlns:ns2=\"http://www.ginfes.com.br/cabecalho_v03.xsd\"><versaoDados>3</versaoDados></ns2:cabecalho>";
                 }
                 catch (Exception ex)
                 {
@@ -1015,7 +1007,7 @@ namespace Elvanex
 
             long codigoNota = long.Parse(nNFSE);
 
-            string _nomearq1 = "", _nomearq2 = "", _nomearq3 = "", _nomearq4 = "", _nomearq5 = "";
+            string _nomearq1 = "", _nomearq2 = "";
             string protoc, strErro;
             string NnFSe;
 
