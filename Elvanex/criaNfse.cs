@@ -75,7 +75,7 @@ namespace Elvanex
 
             string _erro = "";
             string _nomearq1 = "", _nomearq2 = "", _nomearq4 = "";
-            string strNRec, StrErro;
+            string StrErro;
             string codigoTomador;
 
             PrestadorSiem prest = new PrestadorSiem();
@@ -454,7 +454,7 @@ namespace Elvanex
                             serv.Timeout = 30000;
                             try
                             {
-                                strNRec = GetXML(xmlDoc);
+                                GetXML(xmlDoc);
                                 serv.GerarNota(rps, out errors);
                                 // A refused RPS comes back with its errors; the first one is the
                                 // result. An accepted one has none.
@@ -760,7 +760,7 @@ namespace Elvanex
                 string _erro = "Erro";
                 try
                 {
-                    string strNRec = GetXML(xmlDoc);
+                    GetXML(xmlDoc);
 
                     _erro = "";
                 }
@@ -849,7 +849,7 @@ namespace Elvanex
 
                 try
                 {
-                    string strNRec = GetXML(xmlDoc);
+                    GetXML(xmlDoc);
                 }
                 catch (Exception ex)
                 {
@@ -948,9 +948,7 @@ namespace Elvanex
 
                                         {
 
-                                            string _msgcompl = reader.Value;
-
-                                            this.MsgResult = _msgcompl;
+                                            this.MsgResult = reader.Value;
 
                                         }
 
@@ -1087,7 +1085,7 @@ namespace Elvanex
                 try
                 {
 
-                    string strNRec = GetXML(xmlDoc);
+                    GetXML(xmlDoc);
                     _erro = "";
                 }
                 catch (Exception ex)
@@ -1149,8 +1147,7 @@ namespace Elvanex
 
                                     if (_nomeEle == "ns3:Mensagem")
                                     {
-                                        string _msgcompl = reader.Value;
-                                        this.MsgResult = _msgcompl;
+                                        this.MsgResult = reader.Value;
                                     }
                                 }
                                 break;
