@@ -579,9 +579,6 @@ namespace Elvanex
             //Internal Memory Stream of the XML
             XmlTextWriter xtw = new XmlTextWriter(objMemStram, new UTF8Encoding(false));
             objXmlSer.Serialize(xtw, objSomeObject, ns);             //XmlWriter Version
-            // BaseStream is the same MemoryStream passed in above, so this assignment keeps the
-            // same buffer.
-            objMemStram = (MemoryStream)xtw.BaseStream; //XmlWriter
 
             // String version of the XML
             byte[] byteArray = objMemStram.ToArray();
@@ -615,7 +612,6 @@ namespace Elvanex
             //Internal Memory Stream of the XML
             XmlTextWriter xtw = new XmlTextWriter(objMemStram, new UTF8Encoding(false));
             objXmlSer.Serialize(xtw, obj, ns);             //XmlWriter Version
-            objMemStram = (MemoryStream)xtw.BaseStream; //XmlWriter
 
             // String version of the XML
             byte[] byteArray = objMemStram.ToArray();
