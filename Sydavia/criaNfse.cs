@@ -296,95 +296,95 @@ namespace Sydavia
                     }
                     else
                     {
-                        string UTF8 = "";
+                        string xmlStr = "";
                         // The XML is built by concatenation; removeEspecial removes only "&" and
                         // "'", so customer and item text is escaped where it is written.
-                        UTF8 = UTF8 + "<GerarNfseEnvio xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\">";
-                        UTF8 = UTF8 + "<Rps xmlns=\"http://www.abrasf.org.br/nfse.xsd\">";
+                        xmlStr = xmlStr + "<GerarNfseEnvio xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\">";
+                        xmlStr = xmlStr + "<Rps xmlns=\"http://www.abrasf.org.br/nfse.xsd\">";
                         // This Id must equal the signature reference Uri built later ("#Rps" +
                         // Numero), or signing fails to resolve the reference.
-                        UTF8 = UTF8 + "<InfDeclaracaoPrestacaoServico Id=\"Rps" + dados.Numero + "\">";
-                        UTF8 = UTF8 + "<Rps>";
-                        UTF8 = UTF8 + "<IdentificacaoRps>";
-                        UTF8 = UTF8 + "<Numero>" + (dados.Numero) + "</Numero>";
-                        UTF8 = UTF8 + ("<Serie>" + (dados.Serie) + "</Serie>").Trim();
-                        UTF8 = UTF8 + ("<Tipo>" + (dados.Tipo).ToString() + "</Tipo>").Trim();
-                        UTF8 = UTF8 + "</IdentificacaoRps>";
-                        UTF8 = UTF8 + "<DataEmissao>" + (dados.DataEmissao).ToString("yyyy-MM-dd") + "</DataEmissao>";
-                        UTF8 = UTF8 + "<Status>1</Status>";
-                        UTF8 = UTF8 + "</Rps>";
-                        UTF8 = UTF8 + "<Competencia>" + (dados.DataEmissao).ToString("yyyy-MM-dd") + "</Competencia>";
-                        UTF8 = UTF8 + "<Servico>";
-                        UTF8 = UTF8 + "<Valores>";
+                        xmlStr = xmlStr + "<InfDeclaracaoPrestacaoServico Id=\"Rps" + dados.Numero + "\">";
+                        xmlStr = xmlStr + "<Rps>";
+                        xmlStr = xmlStr + "<IdentificacaoRps>";
+                        xmlStr = xmlStr + "<Numero>" + (dados.Numero) + "</Numero>";
+                        xmlStr = xmlStr + ("<Serie>" + (dados.Serie) + "</Serie>").Trim();
+                        xmlStr = xmlStr + ("<Tipo>" + (dados.Tipo).ToString() + "</Tipo>").Trim();
+                        xmlStr = xmlStr + "</IdentificacaoRps>";
+                        xmlStr = xmlStr + "<DataEmissao>" + (dados.DataEmissao).ToString("yyyy-MM-dd") + "</DataEmissao>";
+                        xmlStr = xmlStr + "<Status>1</Status>";
+                        xmlStr = xmlStr + "</Rps>";
+                        xmlStr = xmlStr + "<Competencia>" + (dados.DataEmissao).ToString("yyyy-MM-dd") + "</Competencia>";
+                        xmlStr = xmlStr + "<Servico>";
+                        xmlStr = xmlStr + "<Valores>";
                         // Decimal separators are forced to "." so the output does not depend on
                         // the machine's culture; e.g. 150,46 becomes 150.46.
-                        UTF8 = UTF8 + "<ValorServicos>" + (dados.ValorServicos).ToString("0.00").Replace(",", ".") + "</ValorServicos>";
-                        UTF8 = UTF8 + ("<ValorPis>" + (dados.ValorPis).ToString().Replace(",", ".") + "</ValorPis>").Trim();
-                        UTF8 = UTF8 + ("<ValorCofins>" + (dados.ValorCofins).ToString().Replace(",", ".") + "</ValorCofins>").Trim();
-                        UTF8 = UTF8 + ("<ValorInss>" + (dados.ValorInss).ToString().Replace(",", ".") + "</ValorInss>").Trim();
-                        UTF8 = UTF8 + ("<ValorIr>" + (dados.ValorIr).ToString().Replace(",", ".") + "</ValorIr>").Trim();
-                        UTF8 = UTF8 + (" <ValorCsll>" + (dados.ValorCsll).ToString().Replace(",", ".") + "</ValorCsll>").Trim();
+                        xmlStr = xmlStr + "<ValorServicos>" + (dados.ValorServicos).ToString("0.00").Replace(",", ".") + "</ValorServicos>";
+                        xmlStr = xmlStr + ("<ValorPis>" + (dados.ValorPis).ToString().Replace(",", ".") + "</ValorPis>").Trim();
+                        xmlStr = xmlStr + ("<ValorCofins>" + (dados.ValorCofins).ToString().Replace(",", ".") + "</ValorCofins>").Trim();
+                        xmlStr = xmlStr + ("<ValorInss>" + (dados.ValorInss).ToString().Replace(",", ".") + "</ValorInss>").Trim();
+                        xmlStr = xmlStr + ("<ValorIr>" + (dados.ValorIr).ToString().Replace(",", ".") + "</ValorIr>").Trim();
+                        xmlStr = xmlStr + (" <ValorCsll>" + (dados.ValorCsll).ToString().Replace(",", ".") + "</ValorCsll>").Trim();
 
                         // Four decimal places, e.g. 2 becomes "2.0000".
-                        UTF8 = UTF8 + "<Aliquota>" + (dados.Aliquota).ToString("0.0000").Replace(",", ".") + "</Aliquota>";
-                        UTF8 = UTF8 + "</Valores>";
-                        UTF8 = UTF8 + "<IssRetido>" + (dados.IssRetido).ToString() + "</IssRetido>";
-                        UTF8 = UTF8 + "<ItemListaServico>" + dados.ItemListaServico + "</ItemListaServico>";
-                        UTF8 = UTF8 + "<Discriminacao>" + SecurityElement.Escape(dados.Discriminacao) + "</Discriminacao>";
-                        UTF8 = UTF8 + "<CodigoMunicipio>" + (cabec.CodigoMunicipioIbge).ToString() + "</CodigoMunicipio>";
+                        xmlStr = xmlStr + "<Aliquota>" + (dados.Aliquota).ToString("0.0000").Replace(",", ".") + "</Aliquota>";
+                        xmlStr = xmlStr + "</Valores>";
+                        xmlStr = xmlStr + "<IssRetido>" + (dados.IssRetido).ToString() + "</IssRetido>";
+                        xmlStr = xmlStr + "<ItemListaServico>" + dados.ItemListaServico + "</ItemListaServico>";
+                        xmlStr = xmlStr + "<Discriminacao>" + SecurityElement.Escape(dados.Discriminacao) + "</Discriminacao>";
+                        xmlStr = xmlStr + "<CodigoMunicipio>" + (cabec.CodigoMunicipioIbge).ToString() + "</CodigoMunicipio>";
                         // CodigoPais is a fixed literal; ExigibilidadeISS is the item's.
-                        UTF8 = UTF8 + "<CodigoPais>1058</CodigoPais>";
-                        UTF8 = UTF8 + "<ExigibilidadeISS>" + dados.ExigibilidadeISS + "</ExigibilidadeISS>";
-                        UTF8 = UTF8 + "<MunicipioIncidencia>" + (cabec.CodigoMunicipioIbge).ToString() + "</MunicipioIncidencia>";
-                        UTF8 = UTF8 + "</Servico>";
-                        UTF8 = UTF8 + "<Prestador>";
-                        UTF8 = UTF8 + "<CpfCnpj>";
-                        UTF8 = UTF8 + "<Cnpj>" + cabec.Cnpj + "</Cnpj>";
-                        UTF8 = UTF8 + "</CpfCnpj>";
-                        UTF8 = UTF8 + "<InscricaoMunicipal>" + cabec.InscricaoMunicipal + "</InscricaoMunicipal>";
-                        UTF8 = UTF8 + "</Prestador>";
-                        UTF8 = UTF8 + "<Tomador>";
-                        UTF8 = UTF8 + "<IdentificacaoTomador>";
-                        UTF8 = UTF8 + "<CpfCnpj>".Trim();
+                        xmlStr = xmlStr + "<CodigoPais>1058</CodigoPais>";
+                        xmlStr = xmlStr + "<ExigibilidadeISS>" + dados.ExigibilidadeISS + "</ExigibilidadeISS>";
+                        xmlStr = xmlStr + "<MunicipioIncidencia>" + (cabec.CodigoMunicipioIbge).ToString() + "</MunicipioIncidencia>";
+                        xmlStr = xmlStr + "</Servico>";
+                        xmlStr = xmlStr + "<Prestador>";
+                        xmlStr = xmlStr + "<CpfCnpj>";
+                        xmlStr = xmlStr + "<Cnpj>" + cabec.Cnpj + "</Cnpj>";
+                        xmlStr = xmlStr + "</CpfCnpj>";
+                        xmlStr = xmlStr + "<InscricaoMunicipal>" + cabec.InscricaoMunicipal + "</InscricaoMunicipal>";
+                        xmlStr = xmlStr + "</Prestador>";
+                        xmlStr = xmlStr + "<Tomador>";
+                        xmlStr = xmlStr + "<IdentificacaoTomador>";
+                        xmlStr = xmlStr + "<CpfCnpj>".Trim();
                         // A 14-digit document is sent as a CNPJ; any other length, including an
                         // empty string, is sent as a CPF.
                         if (cliente.CpfCnpj.Length == 14)
                         {
-                            UTF8 = UTF8 + ("            <Cnpj>" + cliente.CpfCnpj + "</Cnpj>").Trim();
+                            xmlStr = xmlStr + ("            <Cnpj>" + cliente.CpfCnpj + "</Cnpj>").Trim();
                         }
                         else
                         {
-                            UTF8 = UTF8 + ("            <Cpf>" + cliente.CpfCnpj + "</Cpf>").Trim();
+                            xmlStr = xmlStr + ("            <Cpf>" + cliente.CpfCnpj + "</Cpf>").Trim();
                         }
 
-                        UTF8 = UTF8 + "              </CpfCnpj>".Trim();
-                        UTF8 = UTF8 + "</IdentificacaoTomador>";
-                        UTF8 = UTF8 + "<RazaoSocial>" + SecurityElement.Escape(cliente.RazaoSocial) + "</RazaoSocial>";
-                        UTF8 = UTF8 + "<Endereco>";
-                        UTF8 = UTF8 + "<Endereco>" + SecurityElement.Escape(cliente.Endereco) + "</Endereco>";
+                        xmlStr = xmlStr + "              </CpfCnpj>".Trim();
+                        xmlStr = xmlStr + "</IdentificacaoTomador>";
+                        xmlStr = xmlStr + "<RazaoSocial>" + SecurityElement.Escape(cliente.RazaoSocial) + "</RazaoSocial>";
+                        xmlStr = xmlStr + "<Endereco>";
+                        xmlStr = xmlStr + "<Endereco>" + SecurityElement.Escape(cliente.Endereco) + "</Endereco>";
                         // The address number is always sent as 0.
-                        UTF8 = UTF8 + "<Numero>0</Numero>";
-                        UTF8 = UTF8 + "<Bairro>" + SecurityElement.Escape(cliente.Bairro) + "</Bairro>";
-                        UTF8 = UTF8 + "<CodigoMunicipio>" + (cliente.CodigoMunicipioIbge).ToString() + "</CodigoMunicipio>";
-                        UTF8 = UTF8 + "<Uf>" + (cliente.Uf) + "</Uf>";
-                        UTF8 = UTF8 + "<Cep>" + cliente.Cep + "</Cep>";
-                        UTF8 = UTF8 + "</Endereco>";
-                        UTF8 = UTF8 + "<Contato>";
-                        UTF8 = UTF8 + "</Contato>";
-                        UTF8 = UTF8 + "</Tomador>";
+                        xmlStr = xmlStr + "<Numero>0</Numero>";
+                        xmlStr = xmlStr + "<Bairro>" + SecurityElement.Escape(cliente.Bairro) + "</Bairro>";
+                        xmlStr = xmlStr + "<CodigoMunicipio>" + (cliente.CodigoMunicipioIbge).ToString() + "</CodigoMunicipio>";
+                        xmlStr = xmlStr + "<Uf>" + (cliente.Uf) + "</Uf>";
+                        xmlStr = xmlStr + "<Cep>" + cliente.Cep + "</Cep>";
+                        xmlStr = xmlStr + "</Endereco>";
+                        xmlStr = xmlStr + "<Contato>";
+                        xmlStr = xmlStr + "</Contato>";
+                        xmlStr = xmlStr + "</Tomador>";
                         // RegimeEspecialTributacao is included only when the company's CRT is 1.
                         if (cabec.RegimeTributacao == 1)
                         {
-                            UTF8 = UTF8 + "<RegimeEspecialTributacao>" + Regime_Especial_Tributacao + "</RegimeEspecialTributacao>";
+                            xmlStr = xmlStr + "<RegimeEspecialTributacao>" + Regime_Especial_Tributacao + "</RegimeEspecialTributacao>";
                         }
                         // CRT 3 becomes 2; other values pass through, e.g. 1 stays "1". The
                         // replace works on characters, so any other value containing a 3 would be
                         // altered as well.
-                        UTF8 = UTF8 + "<OptanteSimplesNacional>" + cabec.RegimeTributacao.ToString().Replace("3", "2") + "</OptanteSimplesNacional>";
-                        UTF8 = UTF8 + "<IncentivoFiscal>" + optante_simples_nacional + "</IncentivoFiscal>";
-                        UTF8 = UTF8 + "</InfDeclaracaoPrestacaoServico>";
-                        UTF8 = UTF8 + "</Rps>";
-                        UTF8 = UTF8 + "</GerarNfseEnvio>";
+                        xmlStr = xmlStr + "<OptanteSimplesNacional>" + cabec.RegimeTributacao.ToString().Replace("3", "2") + "</OptanteSimplesNacional>";
+                        xmlStr = xmlStr + "<IncentivoFiscal>" + optante_simples_nacional + "</IncentivoFiscal>";
+                        xmlStr = xmlStr + "</InfDeclaracaoPrestacaoServico>";
+                        xmlStr = xmlStr + "</Rps>";
+                        xmlStr = xmlStr + "</GerarNfseEnvio>";
 
 
                         if (System.IO.Directory.Exists(endXML))
@@ -403,7 +403,7 @@ namespace Sydavia
                             System.IO.File.Delete(enderNota);
                         if (!System.IO.File.Exists(enderNota))
                         {
-                            System.IO.File.WriteAllText(enderNota, UTF8);
+                            System.IO.File.WriteAllText(enderNota, xmlStr);
                         }
                         
 
@@ -969,26 +969,26 @@ namespace Sydavia
             catch { }
 
 
-            string UTF8 = "";
-            UTF8 = UTF8 + "<CancelarNfseEnvio xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\">".Trim();
+            string xmlStr = "";
+            xmlStr = xmlStr + "<CancelarNfseEnvio xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\">".Trim();
 
-            UTF8 = UTF8 + "<Pedido xmlns=\"http://www.abrasf.org.br/nfse.xsd\">";
+            xmlStr = xmlStr + "<Pedido xmlns=\"http://www.abrasf.org.br/nfse.xsd\">";
             // The Id depends only on the company CNPJ, so each cancellation request has the same
             // Id; the reference Uri below must stay in step with it.
-            UTF8 = UTF8 + ("<InfPedidoCancelamento Id=\"Cancelamento_" + cabec.Cnpj + "\">").Trim();
-            UTF8 = UTF8 + "<IdentificacaoNfse>".Trim();
-            UTF8 = UTF8 + ("<Numero>" + num + "</Numero>").Trim();
-            UTF8 = UTF8 + "<CpfCnpj>";
-            UTF8 = UTF8 + "<Cnpj>" + cabec.Cnpj + "</Cnpj>";
-            UTF8 = UTF8 + "</CpfCnpj>";
-            UTF8 = UTF8 + ("<InscricaoMunicipal>" + cabec.InscricaoMunicipal.Replace(".", "") + "</InscricaoMunicipal>").Trim();
-            UTF8 = UTF8 + ("<CodigoMunicipio>" + cabec.CodigoMunicipioIbge.ToString() + "</CodigoMunicipio>").Trim();
-            UTF8 = UTF8 + "</IdentificacaoNfse>".Trim();
+            xmlStr = xmlStr + ("<InfPedidoCancelamento Id=\"Cancelamento_" + cabec.Cnpj + "\">").Trim();
+            xmlStr = xmlStr + "<IdentificacaoNfse>".Trim();
+            xmlStr = xmlStr + ("<Numero>" + num + "</Numero>").Trim();
+            xmlStr = xmlStr + "<CpfCnpj>";
+            xmlStr = xmlStr + "<Cnpj>" + cabec.Cnpj + "</Cnpj>";
+            xmlStr = xmlStr + "</CpfCnpj>";
+            xmlStr = xmlStr + ("<InscricaoMunicipal>" + cabec.InscricaoMunicipal.Replace(".", "") + "</InscricaoMunicipal>").Trim();
+            xmlStr = xmlStr + ("<CodigoMunicipio>" + cabec.CodigoMunicipioIbge.ToString() + "</CodigoMunicipio>").Trim();
+            xmlStr = xmlStr + "</IdentificacaoNfse>".Trim();
             // The cancellation reason code is fixed at 2.
-            UTF8 = UTF8 + "<CodigoCancelamento>2</CodigoCancelamento>".Trim();
-            UTF8 = UTF8 + "</InfPedidoCancelamento>".Trim();
-            UTF8 = UTF8 + "</Pedido>".Trim();
-            UTF8 = UTF8 + "</CancelarNfseEnvio>".Trim();
+            xmlStr = xmlStr + "<CodigoCancelamento>2</CodigoCancelamento>".Trim();
+            xmlStr = xmlStr + "</InfPedidoCancelamento>".Trim();
+            xmlStr = xmlStr + "</Pedido>".Trim();
+            xmlStr = xmlStr + "</CancelarNfseEnvio>".Trim();
 
 
 
@@ -1005,7 +1005,7 @@ namespace Sydavia
 
             string assinarXM = System.IO.Path.Combine(endXML, "NFSe-" + nNFSE + "rpsCanAss.xml");
             XmlDocument xmldoc = new XmlDocument();
-            xmldoc.LoadXml(UTF8);
+            xmldoc.LoadXml(xmlStr);
 
             try
             {
